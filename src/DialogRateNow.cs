@@ -38,6 +38,6 @@ public class DialogRateNow : GUIObject
 
 	protected override void UpdateLocalizedImages()
 	{
-		this.imgTitle.renderer.material.mainTexture = Language.GetAsset("dialog_rate_now");
+		this.imgTitle.renderer.material.mainTexture = (Texture)Language.GetAsset("dialog_rate_now");
 	}
 }

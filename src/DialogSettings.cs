@@ -221,6 +221,6 @@ public class DialogSettings : GUIObject
 
 	protected override void UpdateLocalizedImages()
 	{
-		this.imgTitle.renderer.material.mainTexture = Language.GetAsset("dialog_title_settings");
+		this.imgTitle.renderer.material.mainTexture = (Texture)Language.GetAsset("dialog_title_settings");
 	}
 }

@@ -64,7 +64,7 @@ public class MainController : MonoBehaviour
 
 	void Start ()
 	{
-		if (gameUtil.status == GameStatus.NONE)
+		if (gameUtil.status == GameStatus.ENDED)
 		{
 			audioUtil.PlayBackgroundMusic();
 		}
