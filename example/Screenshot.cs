@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Prints what the screen shows: the panel and dialogs, every shown label's text and image's
-/// texture, the disabled buttons, the chosen radio buttons and toggles, the game, the camera, the
-/// music and the ads.
+/// texture, the disabled and enlarged buttons, the chosen radio buttons and toggles, the game, the
+/// camera, the music and the ads.
 /// </summary>
 public static class Screenshot
 {
@@ -53,7 +53,8 @@ public static class Screenshot
 			Console.WriteLine("dialog: " + obj.name);
 		}
 		SpriteRoot sprite = obj.GetComponent<SpriteRoot>();
-		if (sprite == null || sprite.IsHidden())
+		// the game's part prints the planes; what the game moves far to the left is off the screen
+		if (sprite == null || sprite.IsHidden() || obj.tag == "Plane" || obj.transform.position.x <= -640f)
 		{
 			return;
 		}
@@ -63,14 +64,18 @@ public static class Screenshot
 			Console.WriteLine("label " + name + ": " + label.Text.Replace("\n", "\\n"));
 		}
 		Texture texture = obj.renderer.material.mainTexture;
-		if ((sprite is SimpleSprite || sprite is PackedSprite) && texture != null)
+		if (sprite is SimpleSprite || sprite is PackedSprite)
 		{
-			Console.WriteLine("image " + name + ": " + texture.name);
+			Console.WriteLine("image " + name + (texture != null ? ": " + texture.name : string.Empty));
 		}
 		UIButton button = sprite as UIButton;
 		if (button != null && !button.controlIsEnabled)
 		{
 			Console.WriteLine("disabled " + name);
+		}
+		if (button != null && obj.transform.localScale.x > 1f)
+		{
+			Console.WriteLine("enlarged " + name);
 		}
 		UIRadioBtn radio = sprite as UIRadioBtn;
 		if (radio != null && radio.Value)
