@@ -165,8 +165,8 @@ public static class Program
 		float step = isOut ? 10f : -10f;
 		for (int i = 1; i <= 15; i++)
 		{
-			Touch left = new Touch { phase = TouchPhase.Moved, position = new Vector2(220f - step * i, 480f), deltaPosition = new Vector2(-step, 0f), deltaTime = Engine.FrameTime };
-			Touch right = new Touch { phase = TouchPhase.Moved, position = new Vector2(420f + step * i, 480f), deltaPosition = new Vector2(step, 0f), deltaTime = Engine.FrameTime };
+			Touch left = new Touch { phase = TouchPhase.Moved, position = new Vector2(120f - step * i, 480f), deltaPosition = new Vector2(-step, 0f), deltaTime = Engine.FrameTime };
+			Touch right = new Touch { phase = TouchPhase.Moved, position = new Vector2(520f + step * i, 480f), deltaPosition = new Vector2(step, 0f), deltaTime = Engine.FrameTime };
 			Input.SetTouches(left, right);
 			Engine.RunFrame();
 		}

@@ -398,6 +398,8 @@ public class GameController : MonoBehaviour {
 	}
 	
 	public void RestoreGame() {
+		// a saved game is a local one, also after an online game
+		multiplayerUtil.isOnlineMultiplayer = isOnlineMultiplayer = false;
 		gameUtil.CleanGame();
 		gameUtil.CleanPlayers();
 		InitCommonThings();

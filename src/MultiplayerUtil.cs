@@ -97,9 +97,15 @@ public class MultiplayerUtil
 		}
 	}
 	
+	/// <summary>
+	/// I paused a running game: in an online game that counts against me until it is reset.
+	/// </summary>
 	public void IHavePaused()
 	{
-		PrefsUtil.SetBool("HasPausedRecently", true);
+		if (isOnlineMultiplayer)
+		{
+			PrefsUtil.SetBool("HasPausedRecently", true);
+		}
 	}
 	
 	public void ResetQuitGameStatus()
