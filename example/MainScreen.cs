@@ -55,6 +55,8 @@ public static class MainScreen
 		RegisterPrefabs();
 		FillFields();
 		SetRadioGroups();
+		// a label with fixed text is known by its key, so it follows a language switch
+		manager.transform.Find("GUIAboutUs").GetComponent<GUIAboutUs>().txtGameName.TextName = "game_title";
 	}
 
 	/// <summary>

@@ -58,7 +58,13 @@ public static class Program
 			break;
 		case "panel":
 			UIPanelManager manager = GameObject.Find("GUIPanels").GetComponent<UIPanelManager>();
-			if (words.Length > 1)
+			GameObject dialog = words.Length > 1 ? Engine.AllObjects().Find(obj => obj.name == words[1] && obj.transform.parent == null) : null;
+			if (dialog != null)
+			{
+				// a button of the scene may show a dialog as well
+				GUIUtil.GetInstance().ShowDialog(dialog);
+			}
+			else if (words.Length > 1)
 			{
 				manager.BringIn(words[1]);
 			}

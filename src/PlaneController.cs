@@ -970,7 +970,7 @@ public class PlaneController : MonoBehaviour
 	{
 		// A plane at a home index whose online target is not a launch land is treated as just
 		// crashed, so it is not pulled back.
-		if (currentLandIndex > 77
+		if (currentLandIndex >= 77
 			&& omTargetLandIndex != 76
 			&& omTargetLandIndex != 81
 			&& omTargetLandIndex != 86

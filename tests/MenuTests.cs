@@ -8,8 +8,8 @@ using Xunit;
 /// <summary>
 /// Jobs 2, 10 to 14 and 18: the main menu, statistics, language, rules, about us, the shop and the
 /// dialogs, run through the host as a user runs them. Expected texts come from the language
-/// database the game reads (0 English, 1 Traditional, 2 Simplified Chinese). DialogFullVersion has
-/// no test: nothing in the code shows it, so no user can reach it.
+/// database the game reads (0 English, 1 Traditional, 2 Simplified Chinese). DialogFullVersion is
+/// shown as a button of the scene shows it (`panel DialogFullVersion`).
 /// </summary>
 public class MenuTests
 {
@@ -158,7 +158,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void UnlimitedOnlineDialogLeadsToTheShopAndRateNowAsksUntilRated()
+	public void DialogsUnlimitedOnlineLeadsToTheShopRateNowAsksUntilRatedFullVersionOpensTheStore()
 	{
 		string prefs = WritePrefs("i\tLimitOnlineMP\t1", "s\tOnlineMPPlayedDate\t" + today, "i\tOnlineMPPlayedTimes\t1", "i\tFinishedTimes\t8");
 		try
@@ -184,6 +184,12 @@ public class MenuTests
 				Assert.Contains("OpenURL itms-apps://itunes.apple.com/", screen);
 				Assert.DoesNotContain("dialog: Dialog", screen);
 				Assert.DoesNotContain("dialog: Dialog", host.Do("panel GUIRanking", "wait 1"));
+
+				Assert.Contains("dialog: DialogFullVersion", host.Do("panel DialogFullVersion"));
+				screen = host.Do("click DialogFullVersion BtnOKClicked");
+				Assert.Contains("OpenURL itms-apps://itunes.apple.com/app/", screen);
+				Assert.DoesNotContain("dialog: Dialog", screen);
+				Assert.DoesNotContain("dialog: Dialog", host.Do("panel DialogFullVersion", "click DialogFullVersion BtnCrossClicked"));
 				host.Quit();
 			}
 			Assert.Contains("i\tHasRated\t1", File.ReadAllText(prefs));

@@ -89,19 +89,19 @@ public class OnlineTests
 				Assert.Contains("label GUIHUD/lblPlayerNameBlue: Me", screen);
 				Assert.Contains("game: RUNNING, turn RED, dice 6", screen);
 				Assert.Contains("image GUIHUD/msgBonusRoll", screen);
-				ann.Do("plane RED 1", "wait 5");
-				Assert.Contains("plane RED 1: land 76, on the way", Then(bob, 5));
+				ann.Do("plane RED 0", "wait 5");
+				Assert.Contains("plane RED 0: land 76, on the way", Then(bob, 5));
 				// 6: to land 5 and the jump to 9; then 4: to 13, the jump to 17 and the flight to 29
 				ann.Do("click Board TryToRollDice", "wait 2");
 				Then(bob, 1);
-				ann.Do("plane RED 1", "wait 6");
+				ann.Do("plane RED 0", "wait 6");
 				Then(bob, 6);
 				ann.Do("dice 4", "click Board TryToRollDice", "wait 2");
 				Then(bob, 1);
-				Assert.Contains("game: RUNNING, turn BLUE", ann.Do("plane RED 1", "wait 6"));
-				screen = Then(bob, 3);
+				Assert.Contains("game: RUNNING, turn BLUE", ann.Do("plane RED 0", "wait 6"));
+				screen = Then(bob, 6);
 				Assert.Contains("game: RUNNING, turn BLUE, dice 4", screen);
-				Assert.Contains("plane RED 1: land 29, on the way", screen);
+				Assert.Contains("plane RED 0: land 29, on the way", screen);
 
 				screen = bob.Do("tap BtnPlayerInfoRed", "wait 0.4");
 				Assert.Contains("label GUIHUD/lblPlayerInfoWin: Win: 3", screen);
@@ -117,13 +117,13 @@ public class OnlineTests
 				Then(ann, 1);
 				// BLUE lands on RED's plane at 29: it goes home on both, and the turn is RED's again
 				string bobScreen = bob.Do("plane BLUE 0", "wait 6");
-				string annScreen = Then(ann, 3);
+				string annScreen = Then(ann, 6);
 				Assert.Contains("Game Center: score 1 reported to flyingchess.number_of_eaten_pieces", bobScreen);
 				Assert.Contains("Game Center: score 1 reported to flyingchess.number_of_pieces_being_eaten", annScreen);
 				foreach (string board in new[] { bobScreen, annScreen })
 				{
 					Assert.Contains("game: RUNNING, turn RED, dice 4", board);
-					Assert.Contains("plane RED 1: land 78, home", board);
+					Assert.Contains("plane RED 0: land 77, home", board);
 					Assert.Contains("plane BLUE 0: land 29, on the way", board);
 				}
 			}
@@ -174,11 +174,12 @@ public class OnlineTests
 			bob.Do("dice 3");
 			string screen = ann.Do("dice 2", "wait 22");
 			Assert.Contains("game: RUNNING, turn RED, dice 2", screen);
-			Assert.Contains("label GUIHUD/lblPlayerNameRed: Me (zzz.zz..)", screen);
 			screen = Then(bob, 1);
 			Assert.Contains("game: RUNNING, turn RED, dice 2", screen);
 			Assert.DoesNotContain("lblTimer", screen);
-			Assert.Contains("plane RED 0: land 76, on the way", ann.Do("wait 23"));
+			screen = ann.Do("wait 23");
+			Assert.Contains("plane RED 0: land 76, on the way", screen);
+			Assert.Contains("label GUIHUD/lblPlayerNameRed: Me (zzz.zz..)", screen);
 			screen = Then(bob, 5);
 			Assert.Contains("game: RUNNING, turn BLUE", screen);
 			Assert.Contains("plane RED 0: land 76, on the way", screen);

@@ -104,7 +104,7 @@ public static class Program
 			string line;
 			while ((line = client.reader.ReadLine()) != null)
 			{
-				string[] fields = Split(line);
+				string[] fields = RelayLine.Split(line);
 				if (fields[0] == "JOIN" && fields.Length >= 4)
 				{
 					Join(client, fields[1], fields[2], fields[3]);
@@ -175,7 +175,7 @@ public static class Program
 				fields.Add(member.playerId);
 				fields.Add(member.alias);
 			}
-			string matchLine = MakeLine(fields.ToArray());
+			string matchLine = RelayLine.Make(fields.ToArray());
 			foreach (Client member in match.members)
 			{
 				member.Send(matchLine);
@@ -192,7 +192,7 @@ public static class Program
 			{
 				return;
 			}
-			string line = MakeLine(new string[] { "MSG", objectName, methodName, data });
+			string line = RelayLine.Make(new string[] { "MSG", objectName, methodName, data });
 			foreach (Client member in client.match.members)
 			{
 				if (member != client)
@@ -227,7 +227,7 @@ public static class Program
 				client.match = null;
 				match.members.Remove(client);
 				Console.WriteLine("leave " + client.playerId + " (match " + match.id + ", " + match.members.Count + " left)");
-				string line = MakeLine(new string[] { "LEFT", client.playerId });
+				string line = RelayLine.Make(new string[] { "LEFT", client.playerId });
 				foreach (Client member in match.members)
 				{
 					member.Send(line);
@@ -239,69 +239,6 @@ public static class Program
 				}
 			}
 		}
-	}
-	#endregion
-
-	#region lines
-	private static string[] Split(string line)
-	{
-		string[] fields = line.Split('\t');
-		for (int i = 0; i < fields.Length; i++)
-		{
-			fields[i] = Unescape(fields[i]);
-		}
-		return fields;
-	}
-
-	private static string MakeLine(string[] fields)
-	{
-		StringBuilder line = new StringBuilder();
-		for (int i = 0; i < fields.Length; i++)
-		{
-			if (i > 0)
-			{
-				line.Append('\t');
-			}
-			line.Append(Escape(fields[i]));
-		}
-		return line.ToString();
-	}
-
-	private static string Escape(string field)
-	{
-		if (field == null)
-		{
-			return "";
-		}
-		return field.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n");
-	}
-
-	private static string Unescape(string field)
-	{
-		if (field.IndexOf('\\') < 0)
-		{
-			return field;
-		}
-		StringBuilder result = new StringBuilder();
-		for (int i = 0; i < field.Length; i++)
-		{
-			char c = field[i];
-			if (c == '\\' && i + 1 < field.Length)
-			{
-				i++;
-				c = field[i];
-				if (c == 't')
-				{
-					c = '\t';
-				}
-				else if (c == 'n')
-				{
-					c = '\n';
-				}
-			}
-			result.Append(c);
-		}
-		return result.ToString();
 	}
 	#endregion
 

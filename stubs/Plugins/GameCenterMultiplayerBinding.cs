@@ -142,21 +142,12 @@ public static class GameCenterMultiplayerBinding
 		{
 			return;
 		}
-		StringBuilder line = new StringBuilder();
-		for (int i = 0; i < fields.Length; i++)
-		{
-			if (i > 0)
-			{
-				line.Append('\t');
-			}
-			line.Append(Escape(fields[i]));
-		}
-		line.Append('\n');
+		string line = RelayLine.Make(fields) + "\n";
 		try
 		{
 			lock (connection)
 			{
-				connection.writer.Write(line.ToString());
+				connection.writer.Write(line);
 				connection.writer.Flush();
 			}
 		}
@@ -176,12 +167,7 @@ public static class GameCenterMultiplayerBinding
 			string line;
 			while ((line = connection.reader.ReadLine()) != null)
 			{
-				string[] fields = line.Split('\t');
-				for (int i = 0; i < fields.Length; i++)
-				{
-					fields[i] = Unescape(fields[i]);
-				}
-				Handle(connection, fields);
+				Handle(connection, RelayLine.Split(line));
 			}
 		}
 		catch (Exception)
@@ -280,45 +266,6 @@ public static class GameCenterMultiplayerBinding
 		{
 			handler();
 		}
-	}
-	#endregion
-
-	#region lines
-	private static string Escape(string field)
-	{
-		if (field == null)
-		{
-			return "";
-		}
-		return field.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n");
-	}
-
-	private static string Unescape(string field)
-	{
-		if (field.IndexOf('\\') < 0)
-		{
-			return field;
-		}
-		StringBuilder result = new StringBuilder();
-		for (int i = 0; i < field.Length; i++)
-		{
-			char c = field[i];
-			if (c == '\\' && i + 1 < field.Length)
-			{
-				i++;
-				c = field[i];
-				if (c == 't')
-				{
-					c = '\t';
-				}
-				else if (c == 'n')
-				{
-					c = '\n';
-				}
-			}
-			result.Append(c);
-		}
-		return result.ToString();
 	}
 	#endregion
 }
