@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -12,7 +13,7 @@ public sealed class Host : IDisposable
 {
 	public static readonly string ApiUrl = "file://" + Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/api"));
 	public readonly string PrefsFile;
-	private readonly bool ownsPrefsFile;
+	private static readonly List<string> prefsFiles = new List<string>();
 	private readonly Process process;
 	private readonly StringBuilder output = new StringBuilder();
 	private int read;
@@ -20,7 +21,6 @@ public sealed class Host : IDisposable
 	/// <param name="environment">NAME=value settings; API_URL, GAMECENTER_PLAYER and GAMECENTER_SERVER are unset otherwise.</param>
 	public Host(string prefsFile = null, params string[] environment)
 	{
-		ownsPrefsFile = prefsFile == null;
 		PrefsFile = prefsFile ?? NewPrefsFile();
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "example.dll") + "\"");
 		info.RedirectStandardInput = true;
@@ -48,9 +48,20 @@ public sealed class Host : IDisposable
 		process.BeginOutputReadLine();
 	}
 
+	/// <summary>
+	/// A prefs file of a test's own, deleted when the tests end.
+	/// </summary>
 	public static string NewPrefsFile()
 	{
-		return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+		lock (prefsFiles)
+		{
+			if (prefsFiles.Count == 0)
+			{
+				AppDomain.CurrentDomain.ProcessExit += (sender, e) => prefsFiles.ForEach(File.Delete);
+			}
+			prefsFiles.Add(Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt"));
+			return prefsFiles[prefsFiles.Count - 1];
+		}
 	}
 
 	/// <summary>
@@ -124,9 +135,5 @@ public sealed class Host : IDisposable
 			process.Kill();
 		}
 		process.Dispose();
-		if (ownsPrefsFile)
-		{
-			File.Delete(PrefsFile);
-		}
 	}
 }

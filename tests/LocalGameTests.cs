@@ -211,7 +211,6 @@ public class LocalGameTests
 			string screen = host.Do(Move(3, "RED 0", 3));
 			Assert.Contains("plane RED 0: land 2, on the way", screen);
 		}
-		File.Delete(prefs);
 	}
 
 	[Fact]

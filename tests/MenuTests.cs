@@ -20,44 +20,37 @@ public class MenuTests
 	public void MainMenuKeepsTheMuteEnablesContinueWithASavedGameAndLeadsToLinksRankingAndMenus()
 	{
 		string prefs = Host.NewPrefsFile();
-		try
+		using (Host host = new Host(prefs))
 		{
-			using (Host host = new Host(prefs))
-			{
-				string screen = host.Do("click GUIMainMenu BtnAudioClicked");
-				Assert.Contains("disabled GUIMainMenu/btnContinue", screen);
-				Assert.Contains("toggle GUIMainMenu/btnAudio: 1", screen);
-				Assert.Contains("music: stopped, sound off", screen);
-				screen = host.Do("click GUIMainMenu BtnMoreGamesClicked", "click GUIMainMenu BtnRankingClicked");
-				Assert.Contains("OpenURL itms-apps://", screen);
-				Assert.DoesNotContain("Game Center: leaderboard", screen);
-				Assert.Contains("dialog: DialogMessage", screen);
-				Assert.Contains("label DialogMessage/lblMessage: " + Text("msg_connect_to_game_center", 0), screen);
-				screen = host.Do("click DialogMessage BtnOKClicked", "click GUIMainMenu BtnSinglePlayerClicked");
-				Assert.DoesNotContain("dialog: DialogMessage", screen);
-				Assert.Contains("panel: GUIOptions", screen);
-				screen = host.Do("panel GUIMainMenu", "click GUIMainMenu BtnMultiplayerClicked");
-				Assert.Contains("panel: GUIMultiplayerTypes", screen);
-				Assert.Contains("music: stopped, sound off", screen);
-				host.Quit();
-			}
-			File.AppendAllText(prefs, "i\tLastPlayerId\t0\n");
-			using (Host host = new Host(prefs, "GAMECENTER_PLAYER=ann"))
-			{
-				string screen = host.Do("click GUIMainMenu BtnRankingClicked");
-				Assert.Contains("toggle GUIMainMenu/btnAudio: 1", screen);
-				Assert.Contains("music: stopped, sound off", screen);
-				Assert.DoesNotContain("disabled GUIMainMenu/btnContinue", screen);
-				Assert.Contains("Game Center: leaderboard", screen);
-				Assert.DoesNotContain("dialog: DialogMessage", screen);
-				screen = host.Do("click GUIMainMenu BtnAudioClicked");
-				Assert.Contains("toggle GUIMainMenu/btnAudio: 0", screen);
-				Assert.Contains("music: playing, sound on", screen);
-			}
+			string screen = host.Do("click GUIMainMenu BtnAudioClicked");
+			Assert.Contains("disabled GUIMainMenu/btnContinue", screen);
+			Assert.Contains("toggle GUIMainMenu/btnAudio: 1", screen);
+			Assert.Contains("music: stopped, sound off", screen);
+			screen = host.Do("click GUIMainMenu BtnMoreGamesClicked", "click GUIMainMenu BtnRankingClicked");
+			Assert.Contains("OpenURL itms-apps://", screen);
+			Assert.DoesNotContain("Game Center: leaderboard", screen);
+			Assert.Contains("dialog: DialogMessage", screen);
+			Assert.Contains("label DialogMessage/lblMessage: " + Text("msg_connect_to_game_center", 0), screen);
+			screen = host.Do("click DialogMessage BtnOKClicked", "click GUIMainMenu BtnSinglePlayerClicked");
+			Assert.DoesNotContain("dialog: DialogMessage", screen);
+			Assert.Contains("panel: GUIOptions", screen);
+			screen = host.Do("panel GUIMainMenu", "click GUIMainMenu BtnMultiplayerClicked");
+			Assert.Contains("panel: GUIMultiplayerTypes", screen);
+			Assert.Contains("music: stopped, sound off", screen);
+			host.Quit();
 		}
-		finally
+		File.AppendAllText(prefs, "i\tLastPlayerId\t0\n");
+		using (Host host = new Host(prefs, "GAMECENTER_PLAYER=ann"))
 		{
-			File.Delete(prefs);
+			string screen = host.Do("click GUIMainMenu BtnRankingClicked");
+			Assert.Contains("toggle GUIMainMenu/btnAudio: 1", screen);
+			Assert.Contains("music: stopped, sound off", screen);
+			Assert.DoesNotContain("disabled GUIMainMenu/btnContinue", screen);
+			Assert.Contains("Game Center: leaderboard", screen);
+			Assert.DoesNotContain("dialog: DialogMessage", screen);
+			screen = host.Do("click GUIMainMenu BtnAudioClicked");
+			Assert.Contains("toggle GUIMainMenu/btnAudio: 0", screen);
+			Assert.Contains("music: playing, sound on", screen);
 		}
 	}
 
@@ -65,52 +58,38 @@ public class MenuTests
 	public void StatisticsShowTheCountsAndResetThemForGood()
 	{
 		string prefs = WritePrefs("i\tFinishedTimes\t5", "i\tPlayerWinTimes\t3", "i\tPlayerLossTimes\t2");
-		try
+		using (Host host = new Host(prefs))
 		{
-			using (Host host = new Host(prefs))
-			{
-				AssertCounts(host.Do("panel GUIStats"), 5, 3, 2);
-				AssertCounts(host.Do("click GUIStats BtnResetClicked"), 0, 0, 0);
-				AssertCounts(host.Do("click GUIStats BtnOkClicked", "panel GUIStats"), 0, 0, 0);
-				host.Quit();
-			}
-			string kept = File.ReadAllText(prefs);
-			Assert.Contains("i\tFinishedTimes\t0", kept);
-			Assert.Contains("i\tPlayerWinTimes\t0", kept);
-			Assert.Contains("i\tPlayerLossTimes\t0", kept);
+			AssertCounts(host.Do("panel GUIStats"), 5, 3, 2);
+			AssertCounts(host.Do("click GUIStats BtnResetClicked"), 0, 0, 0);
+			AssertCounts(host.Do("click GUIStats BtnOkClicked", "panel GUIStats"), 0, 0, 0);
+			host.Quit();
 		}
-		finally
-		{
-			File.Delete(prefs);
-		}
+		string kept = File.ReadAllText(prefs);
+		Assert.Contains("i\tFinishedTimes\t0", kept);
+		Assert.Contains("i\tPlayerWinTimes\t0", kept);
+		Assert.Contains("i\tPlayerLossTimes\t0", kept);
 	}
 
 	[Fact]
 	public void LanguageChangesTheScreensMessagesAndRulesAndIsKept()
 	{
 		string prefs = Host.NewPrefsFile();
-		try
+		using (Host host = new Host(prefs))
 		{
-			using (Host host = new Host(prefs))
-			{
-				// the rules are shown once in English, so the switch must refresh a started screen
-				host.Do("panel GUIRules");
-				SwitchLanguage(host, "radTChinese", 1, "TRADITIONAL_CHINESE");
-				SwitchLanguage(host, "radSChinese", 2, "SIMPLIFIED_CHINESE");
-				host.Quit();
-			}
-			using (Host host = new Host(prefs))
-			{
-				Assert.Contains("image GUIMainMenu/imgTop: SIMPLIFIED_CHINESE/start_menu_top", host.Do());
-				string screen = host.Do("panel GUISettings");
-				Assert.Contains("selected GUISettings/radSChinese", screen);
-				Assert.Contains("image GUISettings/imgTop: SIMPLIFIED_CHINESE/options_top", screen);
-				SwitchLanguage(host, "radEnglish", 0, "ENGLISH");
-			}
+			// the rules are shown once in English, so the switch must refresh a started screen
+			host.Do("panel GUIRules");
+			SwitchLanguage(host, "radTChinese", 1, "TRADITIONAL_CHINESE");
+			SwitchLanguage(host, "radSChinese", 2, "SIMPLIFIED_CHINESE");
+			host.Quit();
 		}
-		finally
+		using (Host host = new Host(prefs))
 		{
-			File.Delete(prefs);
+			Assert.Contains("image GUIMainMenu/imgTop: SIMPLIFIED_CHINESE/start_menu_top", host.Do());
+			string screen = host.Do("panel GUISettings");
+			Assert.Contains("selected GUISettings/radSChinese", screen);
+			Assert.Contains("image GUISettings/imgTop: SIMPLIFIED_CHINESE/options_top", screen);
+			SwitchLanguage(host, "radEnglish", 0, "ENGLISH");
 		}
 	}
 
@@ -161,43 +140,36 @@ public class MenuTests
 	public void DialogsUnlimitedOnlineLeadsToTheShopRateNowAsksUntilRatedFullVersionOpensTheStore()
 	{
 		string prefs = WritePrefs("i\tLimitOnlineMP\t1", "s\tOnlineMPPlayedDate\t" + today, "i\tOnlineMPPlayedTimes\t1", "i\tFinishedTimes\t8");
-		try
+		using (Host host = new Host(prefs, "GAMECENTER_PLAYER=ann"))
 		{
-			using (Host host = new Host(prefs, "GAMECENTER_PLAYER=ann"))
-			{
-				string screen = host.Do("click GUIMainMenu BtnMultiplayerClicked", "click GUIMultiplayerTypes BtnMP2PlayerClicked");
-				Assert.Contains("dialog: DialogUnlimitedOnlineMP", screen);
-				Assert.Contains("label DialogUnlimitedOnlineMP/txtMessage: " + Text("dg_purchase_onlinemp", 0).Replace("\\n", "\\n\\n"), screen);
-				screen = host.Do("click DialogUnlimitedOnlineMP BtnCancelClicked");
-				Assert.Contains("panel: GUIMultiplayerTypes", screen);
-				Assert.DoesNotContain("dialog: Dialog", screen);
-				screen = host.Do("click GUIMultiplayerTypes BtnMP2PlayerClicked", "click DialogUnlimitedOnlineMP BtnOKClicked");
-				Assert.Contains("panel: GUIShop", screen);
-				Assert.DoesNotContain("dialog: Dialog", screen);
+			string screen = host.Do("click GUIMainMenu BtnMultiplayerClicked", "click GUIMultiplayerTypes BtnMP2PlayerClicked");
+			Assert.Contains("dialog: DialogUnlimitedOnlineMP", screen);
+			Assert.Contains("label DialogUnlimitedOnlineMP/txtMessage: " + Text("dg_purchase_onlinemp", 0).Replace("\\n", "\\n\\n"), screen);
+			screen = host.Do("click DialogUnlimitedOnlineMP BtnCancelClicked");
+			Assert.Contains("panel: GUIMultiplayerTypes", screen);
+			Assert.DoesNotContain("dialog: Dialog", screen);
+			screen = host.Do("click GUIMultiplayerTypes BtnMP2PlayerClicked", "click DialogUnlimitedOnlineMP BtnOKClicked");
+			Assert.Contains("panel: GUIShop", screen);
+			Assert.DoesNotContain("dialog: Dialog", screen);
 
-				screen = host.Do("panel GUIRanking", "wait 1");
-				Assert.Contains("dialog: DialogRateNow", screen);
-				Assert.Contains("label DialogRateNow/txtMessage: " + Text("dgcomment_pls_comment", 0).Replace("#", "8"), screen);
-				Assert.DoesNotContain("dialog: Dialog", host.Do("click DialogRateNow BtnNextTimeClicked"));
-				Assert.Contains("dialog: DialogRateNow", host.Do("panel GUIRanking", "wait 1"));
-				screen = host.Do("click DialogRateNow BtnRateNowClicked");
-				Assert.Contains("OpenURL itms-apps://itunes.apple.com/", screen);
-				Assert.DoesNotContain("dialog: Dialog", screen);
-				Assert.DoesNotContain("dialog: Dialog", host.Do("panel GUIRanking", "wait 1"));
+			screen = host.Do("panel GUIRanking", "wait 1");
+			Assert.Contains("dialog: DialogRateNow", screen);
+			Assert.Contains("label DialogRateNow/txtMessage: " + Text("dgcomment_pls_comment", 0).Replace("#", "8"), screen);
+			Assert.DoesNotContain("dialog: Dialog", host.Do("click DialogRateNow BtnNextTimeClicked"));
+			Assert.Contains("dialog: DialogRateNow", host.Do("panel GUIRanking", "wait 1"));
+			screen = host.Do("click DialogRateNow BtnRateNowClicked");
+			Assert.Contains("OpenURL itms-apps://itunes.apple.com/", screen);
+			Assert.DoesNotContain("dialog: Dialog", screen);
+			Assert.DoesNotContain("dialog: Dialog", host.Do("panel GUIRanking", "wait 1"));
 
-				Assert.Contains("dialog: DialogFullVersion", host.Do("panel DialogFullVersion"));
-				screen = host.Do("click DialogFullVersion BtnOKClicked");
-				Assert.Contains("OpenURL itms-apps://itunes.apple.com/app/", screen);
-				Assert.DoesNotContain("dialog: Dialog", screen);
-				Assert.DoesNotContain("dialog: Dialog", host.Do("panel DialogFullVersion", "click DialogFullVersion BtnCrossClicked"));
-				host.Quit();
-			}
-			Assert.Contains("i\tHasRated\t1", File.ReadAllText(prefs));
+			Assert.Contains("dialog: DialogFullVersion", host.Do("panel DialogFullVersion"));
+			screen = host.Do("click DialogFullVersion BtnOKClicked");
+			Assert.Contains("OpenURL itms-apps://itunes.apple.com/app/", screen);
+			Assert.DoesNotContain("dialog: Dialog", screen);
+			Assert.DoesNotContain("dialog: Dialog", host.Do("panel DialogFullVersion", "click DialogFullVersion BtnCrossClicked"));
+			host.Quit();
 		}
-		finally
-		{
-			File.Delete(prefs);
-		}
+		Assert.Contains("i\tHasRated\t1", File.ReadAllText(prefs));
 	}
 
 	[Fact]
@@ -212,19 +184,12 @@ public class MenuTests
 		foreach (string[] lines in cases)
 		{
 			string prefs = WritePrefs(lines);
-			try
+			using (Host host = new Host(prefs))
 			{
-				using (Host host = new Host(prefs))
-				{
-					// nobody signed in: past the limit, the game asks to sign in
-					string screen = host.Do("click GUIMainMenu BtnMultiplayerClicked", "click GUIMultiplayerTypes BtnMP2PlayerClicked");
-					Assert.DoesNotContain("dialog: DialogUnlimitedOnlineMP", screen);
-					Assert.Contains("dialog: DialogMessage", screen);
-				}
-			}
-			finally
-			{
-				File.Delete(prefs);
+				// nobody signed in: past the limit, the game asks to sign in
+				string screen = host.Do("click GUIMainMenu BtnMultiplayerClicked", "click GUIMultiplayerTypes BtnMP2PlayerClicked");
+				Assert.DoesNotContain("dialog: DialogUnlimitedOnlineMP", screen);
+				Assert.Contains("dialog: DialogMessage", screen);
 			}
 		}
 	}

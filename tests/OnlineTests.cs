@@ -73,64 +73,57 @@ public class OnlineTests
 	{
 		string annPrefs = Host.NewPrefsFile();
 		File.WriteAllText(annPrefs, "i\tOMPlayerWinTimes\t3\ni\tOMPlayerDrawTimes\t2\ni\tOMPlayerLossTimes\t1\n");
-		try
+		using (Relay relay = new Relay())
+		using (Host ann = Start(relay, "ann", annPrefs))
+		using (Host bob = Start(relay, "bob"))
 		{
-			using (Relay relay = new Relay())
-			using (Host ann = Start(relay, "ann", annPrefs))
-			using (Host bob = Start(relay, "bob"))
-			{
-				Join(ann);
-				Join(bob);
-				string screen = ann.Do("wait 1", "dice 6", "click Board TryToRollDice", "wait 2");
-				Assert.Contains("label GUIHUD/lblPlayerNameRed: Me", screen);
-				Assert.Contains("label GUIHUD/lblPlayerNameBlue: bob", screen);
-				screen = Then(bob, 1);
-				Assert.Contains("label GUIHUD/lblPlayerNameRed: ann", screen);
-				Assert.Contains("label GUIHUD/lblPlayerNameBlue: Me", screen);
-				Assert.Contains("game: RUNNING, turn RED, dice 6", screen);
-				Assert.Contains("image GUIHUD/msgBonusRoll", screen);
-				ann.Do("plane RED 0", "wait 5");
-				Assert.Contains("plane RED 0: land 76, on the way", Then(bob, 5));
-				// 6: to land 5 and the jump to 9; then 4: to 13, the jump to 17 and the flight to 29
-				ann.Do("click Board TryToRollDice", "wait 2");
-				Then(bob, 1);
-				ann.Do("plane RED 0", "wait 6");
-				Then(bob, 6);
-				ann.Do("dice 4", "click Board TryToRollDice", "wait 2");
-				Then(bob, 1);
-				Assert.Contains("game: RUNNING, turn BLUE", ann.Do("plane RED 0", "wait 6"));
-				screen = Then(bob, 6);
-				Assert.Contains("game: RUNNING, turn BLUE, dice 4", screen);
-				Assert.Contains("plane RED 0: land 29, on the way", screen);
+			Join(ann);
+			Join(bob);
+			string screen = ann.Do("wait 1", "dice 6", "click Board TryToRollDice", "wait 2");
+			Assert.Contains("label GUIHUD/lblPlayerNameRed: Me", screen);
+			Assert.Contains("label GUIHUD/lblPlayerNameBlue: bob", screen);
+			screen = Then(bob, 1);
+			Assert.Contains("label GUIHUD/lblPlayerNameRed: ann", screen);
+			Assert.Contains("label GUIHUD/lblPlayerNameBlue: Me", screen);
+			Assert.Contains("game: RUNNING, turn RED, dice 6", screen);
+			Assert.Contains("image GUIHUD/msgBonusRoll", screen);
+			ann.Do("plane RED 0", "wait 5");
+			Assert.Contains("plane RED 0: land 76, on the way", Then(bob, 5));
+			// 6: to land 5 and the jump to 9; then 4: to 13, the jump to 17 and the flight to 29
+			ann.Do("click Board TryToRollDice", "wait 2");
+			Then(bob, 1);
+			ann.Do("plane RED 0", "wait 6");
+			Then(bob, 6);
+			ann.Do("dice 4", "click Board TryToRollDice", "wait 2");
+			Then(bob, 1);
+			Assert.Contains("game: RUNNING, turn BLUE", ann.Do("plane RED 0", "wait 6"));
+			screen = Then(bob, 6);
+			Assert.Contains("game: RUNNING, turn BLUE, dice 4", screen);
+			Assert.Contains("plane RED 0: land 29, on the way", screen);
 
-				screen = bob.Do("tap BtnPlayerInfoRed", "wait 0.4");
-				Assert.Contains("label GUIHUD/lblPlayerInfoWin: Win: 3", screen);
-				Assert.Contains("label GUIHUD/lblPlayerInfoDraw: Draw: 2", screen);
-				Assert.Contains("label GUIHUD/lblPlayerInfoLoss: Loss: 1", screen);
-				bob.Do("dice 6", "click Board TryToRollDice", "wait 2");
-				screen = Then(ann, 1);
-				Assert.Contains("game: RUNNING, turn BLUE, dice 6", screen);
-				Assert.Contains("image GUIHUD/msgBonusRoll", screen);
-				bob.Do("plane BLUE 0", "wait 5");
-				Then(ann, 5);
-				bob.Do("dice 4", "click Board TryToRollDice", "wait 2");
-				Then(ann, 1);
-				// BLUE lands on RED's plane at 29: it goes home on both, and the turn is RED's again
-				string bobScreen = bob.Do("plane BLUE 0", "wait 6");
-				string annScreen = Then(ann, 6);
-				Assert.Contains("Game Center: score 1 reported to flyingchess.number_of_eaten_pieces", bobScreen);
-				Assert.Contains("Game Center: score 1 reported to flyingchess.number_of_pieces_being_eaten", annScreen);
-				foreach (string board in new[] { bobScreen, annScreen })
-				{
-					Assert.Contains("game: RUNNING, turn RED, dice 4", board);
-					Assert.Contains("plane RED 0: land 77, home", board);
-					Assert.Contains("plane BLUE 0: land 29, on the way", board);
-				}
+			screen = bob.Do("tap BtnPlayerInfoRed", "wait 0.4");
+			Assert.Contains("label GUIHUD/lblPlayerInfoWin: Win: 3", screen);
+			Assert.Contains("label GUIHUD/lblPlayerInfoDraw: Draw: 2", screen);
+			Assert.Contains("label GUIHUD/lblPlayerInfoLoss: Loss: 1", screen);
+			bob.Do("dice 6", "click Board TryToRollDice", "wait 2");
+			screen = Then(ann, 1);
+			Assert.Contains("game: RUNNING, turn BLUE, dice 6", screen);
+			Assert.Contains("image GUIHUD/msgBonusRoll", screen);
+			bob.Do("plane BLUE 0", "wait 5");
+			Then(ann, 5);
+			bob.Do("dice 4", "click Board TryToRollDice", "wait 2");
+			Then(ann, 1);
+			// BLUE lands on RED's plane at 29: it goes home on both, and the turn is RED's again
+			string bobScreen = bob.Do("plane BLUE 0", "wait 6");
+			string annScreen = Then(ann, 6);
+			Assert.Contains("Game Center: score 1 reported to flyingchess.number_of_eaten_pieces", bobScreen);
+			Assert.Contains("Game Center: score 1 reported to flyingchess.number_of_pieces_being_eaten", annScreen);
+			foreach (string board in new[] { bobScreen, annScreen })
+			{
+				Assert.Contains("game: RUNNING, turn RED, dice 4", board);
+				Assert.Contains("plane RED 0: land 77, home", board);
+				Assert.Contains("plane BLUE 0: land 29, on the way", board);
 			}
-		}
-		finally
-		{
-			File.Delete(annPrefs);
 		}
 	}
 
@@ -140,24 +133,17 @@ public class OnlineTests
 		string prefs = Host.NewPrefsFile();
 		File.WriteAllText(prefs, "i\tHasAds\t0\ni\tLimitOnlineMP\t0\ns\tOnlineMPPlayedDate\t"
 			+ DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "\ni\tOnlineMPPlayedTimes\t1\n");
-		try
+		using (Relay relay = new Relay())
+		using (Host nobody = new Host(null, "GAMECENTER_SERVER=" + relay.Server))
+		using (Host unlimited = Start(relay, "ann", prefs))
 		{
-			using (Relay relay = new Relay())
-			using (Host nobody = new Host(null, "GAMECENTER_SERVER=" + relay.Server))
-			using (Host unlimited = Start(relay, "ann", prefs))
-			{
-				string screen = Join(nobody);
-				Assert.Contains("dialog: DialogMessage", screen);
-				Assert.Contains("label DialogMessage/lblMessage: Please sign in to Game Center to use rankings and online play.", screen);
-				Assert.DoesNotContain("GUIOMLoading", screen);
-				screen = Join(unlimited);
-				Assert.Contains("panel: GUIOMLoading", screen);
-				Assert.DoesNotContain("DialogUnlimitedOnlineMP", screen);
-			}
-		}
-		finally
-		{
-			File.Delete(prefs);
+			string screen = Join(nobody);
+			Assert.Contains("dialog: DialogMessage", screen);
+			Assert.Contains("label DialogMessage/lblMessage: Please sign in to Game Center to use rankings and online play.", screen);
+			Assert.DoesNotContain("GUIOMLoading", screen);
+			screen = Join(unlimited);
+			Assert.Contains("panel: GUIOMLoading", screen);
+			Assert.DoesNotContain("DialogUnlimitedOnlineMP", screen);
 		}
 	}
 

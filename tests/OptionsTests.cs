@@ -51,6 +51,5 @@ public class OptionsTests
 			Assert.Contains("selected GUIOptions/radDiffculty3", screen);
 			Assert.Contains("selected GUIOptions/radTakeOff3", screen);
 		}
-		System.IO.File.Delete(prefs);
 	}
 }

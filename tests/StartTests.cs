@@ -25,6 +25,16 @@ public class StartTests
 			Assert.Contains("i\tHasAds\t1", prefs);
 			Assert.Contains("i\tLimitOnlineMP\t1", prefs);
 			Assert.Contains("s\tRegion\tUS", prefs);
+
+			// a later start reads the flags and the stored region: no ads, and that region's news (none)
+			File.WriteAllText(host.PrefsFile, prefs.Replace("i\tHasAds\t1", "i\tHasAds\t0").Replace("s\tRegion\tUS", "s\tRegion\tXX"));
+			using (Host later = new Host(host.PrefsFile, "API_URL=" + Host.ApiUrl))
+			{
+				screen = later.Do("wait 1", "click DialogNews BtnNewsClicked", "wait 1");
+				Assert.Contains("image GUIMainMenu/DialogNews/imgContent: ENGLISH/news_find_the_difference", screen);
+				screen = later.Do("click GUIMainMenu BtnSinglePlayerClicked", "click GUIOptions BtnStartClicked", "panel", "wait 3");
+				Assert.Contains("ads: hidden", screen);
+			}
 		}
 	}
 
@@ -69,6 +79,5 @@ public class StartTests
 		{
 			Assert.Contains("plane RED 0: land 76, on the way", host.Do("click GUIMainMenu BtnContinueClicked"));
 		}
-		File.Delete(prefs);
 	}
 }
