@@ -187,7 +187,7 @@ public class OnlineTests
 	{
 		using (Relay relay = new Relay())
 		using (Host ann = Start(relay, "ann"))
-		using (Host bob = Start(relay, "bob"))
+		using (Host bob = Start(relay, "bob", SavedGame.Write(0, 0, "RED human 10 home home home", "BLUE computer home home home home")))
 		{
 			Join(ann);
 			Join(bob);
@@ -201,6 +201,9 @@ public class OnlineTests
 			Assert.Contains("label GUIRanking/lblWinner1: ann", screen);
 			screen = ann.Do("click GUIRanking BtnOkClicked", "panel GUIMainMenu", "click GUIMainMenu BtnMultiplayerClicked", "click GUIMultiplayerTypes BtnMP2PlayerClicked");
 			Assert.Contains("dialog: DialogUnlimitedOnlineMP", screen);
+			// bob's saved game goes on as a local one: the turn passes to its computer
+			screen = bob.Do("click GUIMainMenu BtnContinueClicked", "panel", "dice 3", "click Board TryToRollDice", "wait 1.5", "plane RED 0", "wait 5");
+			Assert.Contains("game: RUNNING, turn BLUE", screen);
 			ann.Quit();
 			bob.Quit();
 			string annPrefs = File.ReadAllText(ann.PrefsFile);
