@@ -104,8 +104,16 @@ public abstract class EZAnimation
 		}
 	}
 
+	/// <summary>
+	/// An animation whose object was destroyed stops with it.
+	/// </summary>
 	private void Tick()
 	{
+		if (target.destroyed)
+		{
+			Stop();
+			return;
+		}
 		elapsed += Time.deltaTime;
 		if (elapsed < delay)
 		{
