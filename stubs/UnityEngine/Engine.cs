@@ -363,11 +363,6 @@ namespace UnityEngine
 			{
 				return www.isDone;
 			}
-			Coroutine other = current as Coroutine;
-			if (other != null)
-			{
-				return other.done;
-			}
 			return Engine.frameCount > yieldFrame;
 		}
 

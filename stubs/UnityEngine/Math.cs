@@ -69,11 +69,6 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public static Vector3 zero
-		{
-			get { return new Vector3(0f, 0f, 0f); }
-		}
-
 		public static Vector3 one
 		{
 			get { return new Vector3(1f, 1f, 1f); }

@@ -18,8 +18,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Clones a game object (or a component's object) with its children: name + "(Clone)", tag,
-		/// new components of the same types. The clone is a new active root of the scene.
+		/// Clones a game object with its children: name + "(Clone)", tag, new components of the
+		/// same types. The clone is a new active root of the scene.
 		/// </summary>
 		public static Object Instantiate(Object original)
 		{
@@ -27,8 +27,7 @@ namespace UnityEngine
 			{
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
-			Component component = original as Component;
-			GameObject source = component != null ? component.gameObject : (GameObject)original;
+			GameObject source = (GameObject)original;
 			bool wasLoading = Engine.loading;
 			Engine.loading = true;
 			GameObject clone;
@@ -44,10 +43,6 @@ namespace UnityEngine
 			if (!Engine.loading)
 			{
 				clone.NotifyTree(true);
-			}
-			if (component != null)
-			{
-				return clone.components[source.components.IndexOf(component)];
 			}
 			return clone;
 		}
@@ -241,14 +236,14 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
+		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			List<GameObject> tree = new List<GameObject>();
 			CollectTree(tree);
 			List<T> result = new List<T>();
 			foreach (GameObject node in tree)
 			{
-				if (includeInactive || node.activeInHierarchy)
+				if (node.activeInHierarchy)
 				{
 					foreach (Component component in node.components)
 					{
@@ -398,9 +393,9 @@ namespace UnityEngine
 			return gameObject.GetComponent(type);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
+		public T[] GetComponentsInChildren<T>() where T : Component
 		{
-			return gameObject.GetComponentsInChildren<T>(includeInactive);
+			return gameObject.GetComponentsInChildren<T>();
 		}
 
 		public void SendMessage(string methodName, object value = null)
@@ -617,11 +612,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			Engine.invokes.RemoveAll(r => r.owner == this && r.method == methodName);
-		}
-
-		public void CancelInvoke()
-		{
-			Engine.invokes.RemoveAll(r => r.owner == this);
 		}
 	}
 
