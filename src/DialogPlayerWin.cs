@@ -69,6 +69,7 @@ public class DialogPlayerWin : GUIObject {
 		audioUtil.PlaySoundEffect(SoundEffectType.ButtonClick);
 		
 		// The game is cleaned before the ranking screen comes in.
+		gameUtil.CleanContinueStatus();
 		gameUtil.NotifyCleanGame();
 		menuManager.BringIn("GUIRanking");
 		base.gameObject.SetActiveRecursively(false);	

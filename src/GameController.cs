@@ -792,6 +792,7 @@ public class GameController : MonoBehaviour {
 				audioUtil.PlaySoundEffect(SoundEffectType.Won);
 				// Finished all planes, game over
 				gameUtil.AddToFinishedPlayer(gameUtil.CurrentPlayer);
+				gotRollBonus = false; // a finished player gets no bonus roll
 				if (multiplayerUtil.isOnlineMultiplayer) {
 					gameUtil.SaveAndSubmitOnlinePlayerStats();
 				}

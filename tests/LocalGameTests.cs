@@ -134,8 +134,20 @@ public class LocalGameTests
 			Assert.Contains("image GUIRanking/imgWinner1: _Planes/plane_blue", screen);
 			Assert.DoesNotContain("imgWinner2", screen);
 			Assert.DoesNotContain("dialog:", screen);
+			Assert.Contains("disabled GUIMainMenu/btnContinue", host.Do("panel GUIMainMenu"));
 			host.Quit();
 			Assert.Contains("i\tPlayerLossTimes\t1", File.ReadAllText(prefs));
+		}
+
+		// a computer finishes on a 6: after the win dialog's Continue the next player has the turn
+		prefs = SavedGame.Write(2, 1, "RED human 40 home home home", "YELLOW computer home home home home", "BLUE computer arrived arrived arrived 23");
+		using (Host host = new Host(prefs))
+		{
+			host.Do("dice 6");
+			string screen = host.Do(continueGame[0], continueGame[1], "wait 10");
+			Assert.Contains("dialog: DialogPlayerWin", screen);
+			screen = host.Do("click DialogPlayerWin BtnContinueClicked", "wait 6");
+			Assert.Contains("game: RUNNING, turn RED", screen);
 		}
 	}
 
