@@ -16,8 +16,6 @@ using System.Threading;
 
 public static class Program
 {
-	private const string DefaultAddress = "127.0.0.1:47100";
-
 	/// <summary>
 	/// Taken while the waiting lists or a match change and while MATCH lines are sent or messages
 	/// forwarded, so a member gets its MATCH line before any message of its match.
@@ -32,7 +30,7 @@ public static class Program
 		string address = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAMECENTER_SERVER");
 		if (string.IsNullOrEmpty(address))
 		{
-			address = DefaultAddress;
+			address = RelayLine.DefaultAddress;
 		}
 		IPAddress ip;
 		int port;
@@ -69,13 +67,11 @@ public static class Program
 	private static bool ParseAddress(string address, out IPAddress ip, out int port)
 	{
 		ip = null;
-		port = 0;
-		int colon = address.LastIndexOf(':');
-		if (colon <= 0 || !int.TryParse(address.Substring(colon + 1), out port) || port < 0 || port > 65535)
+		string host;
+		if (!RelayLine.SplitAddress(address, out host, out port))
 		{
 			return false;
 		}
-		string host = address.Substring(0, colon).Trim('[', ']');
 		if (IPAddress.TryParse(host, out ip))
 		{
 			return true;

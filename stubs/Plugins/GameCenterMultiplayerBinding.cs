@@ -38,19 +38,23 @@ public static class GameCenterMultiplayerBinding
 		string server = Environment.GetEnvironmentVariable("GAMECENTER_SERVER");
 		if (string.IsNullOrEmpty(server))
 		{
-			server = DefaultServer;
+			server = RelayLine.DefaultAddress;
 		}
 		Connection connection = new Connection();
+		lock (gate)
+		{
+			current = connection;
+		}
 		try
 		{
-			int colon = server.LastIndexOf(':');
+			string host;
 			int port;
-			if (colon <= 0 || !int.TryParse(server.Substring(colon + 1), out port))
+			if (!RelayLine.SplitAddress(server, out host, out port))
 			{
 				throw new FormatException("host:port expected");
 			}
 			connection.tcp = new TcpClient();
-			if (!connection.tcp.ConnectAsync(server.Substring(0, colon).Trim('[', ']'), port).Wait(ConnectTimeoutMilliseconds))
+			if (!connection.tcp.ConnectAsync(host, port).Wait(ConnectTimeoutMilliseconds))
 			{
 				throw new TimeoutException("no answer");
 			}
@@ -67,18 +71,10 @@ public static class GameCenterMultiplayerBinding
 			{
 				connection.tcp.Close();
 			}
-			lock (gate)
-			{
-				current = connection;
-			}
 			Engine.RunOnMainThread(() => Lost(connection));
 			return;
 		}
 
-		lock (gate)
-		{
-			current = connection;
-		}
 		Send(connection, new string[] { "JOIN", maxPlayers.ToString(), GameCenterBinding.playerIdentifier(), GameCenterBinding.playerAlias() });
 		Thread thread = new Thread(() => Read(connection));
 		thread.IsBackground = true;

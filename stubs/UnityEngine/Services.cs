@@ -11,7 +11,8 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Values kept in the file PLAYERPREFS_FILE names (playerprefs.txt in the working folder when
-	/// unset): read at first use, written on Save and at quit.
+	/// unset): read at first use, written on Save and at quit. A value is a line as RelayLine makes
+	/// one: i (an integer) or s, the key, the value.
 	/// </summary>
 	public static class PlayerPrefs
 	{
@@ -33,11 +34,10 @@ namespace UnityEngine
 					{
 						foreach (string line in File.ReadAllLines(FilePath))
 						{
-							string[] parts = line.Split('\t');
+							string[] parts = RelayLine.Split(line);
 							if (parts.Length == 3)
 							{
-								string value = Unescape(parts[2]);
-								values[Unescape(parts[1])] = parts[0] == "i" ? (object)int.Parse(value) : value;
+								values[parts[1]] = parts[0] == "i" ? (object)int.Parse(parts[2]) : parts[2];
 							}
 						}
 					}
@@ -83,33 +83,9 @@ namespace UnityEngine
 			StringBuilder text = new StringBuilder();
 			foreach (KeyValuePair<string, object> pair in Values)
 			{
-				text.Append(pair.Value is int ? "i" : "s").Append('\t').Append(Escape(pair.Key)).Append('\t')
-					.Append(Escape(pair.Value.ToString())).Append('\n');
+				text.Append(RelayLine.Make(new string[] { pair.Value is int ? "i" : "s", pair.Key, pair.Value.ToString() })).Append('\n');
 			}
 			File.WriteAllText(FilePath, text.ToString());
-		}
-
-		private static string Escape(string text)
-		{
-			return text.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n");
-		}
-
-		private static string Unescape(string text)
-		{
-			StringBuilder result = new StringBuilder();
-			for (int i = 0; i < text.Length; i++)
-			{
-				if (text[i] == '\\' && i + 1 < text.Length)
-				{
-					i++;
-					result.Append(text[i] == 't' ? '\t' : text[i] == 'n' ? '\n' : text[i]);
-				}
-				else
-				{
-					result.Append(text[i]);
-				}
-			}
-			return result.ToString();
 		}
 	}
 
