@@ -10,7 +10,6 @@ using UnityEngine;
 
 public static class GameCenterMultiplayerBinding
 {
-	private const string DefaultServer = "127.0.0.1:47100";
 	private const int ConnectTimeoutMilliseconds = 5000;
 
 	/// <summary>
@@ -189,12 +188,8 @@ public static class GameCenterMultiplayerBinding
 				ids[i] = fields[1 + 2 * i];
 				aliases[i] = fields[2 + 2 * i];
 			}
-			Engine.RunOnMainThread(() =>
+			HandOn(connection, () =>
 			{
-				if (connection.closedByUs)
-				{
-					return;
-				}
 				Console.WriteLine("Game Center: match found (" + count + " players)");
 				Action<string[], string[]> handler = matchFound;
 				if (handler != null)
@@ -208,12 +203,8 @@ public static class GameCenterMultiplayerBinding
 			string objectName = fields[1];
 			string methodName = fields[2];
 			string data = fields[3];
-			Engine.RunOnMainThread(() =>
+			HandOn(connection, () =>
 			{
-				if (connection.closedByUs)
-				{
-					return;
-				}
 				GameObject target = GameObject.Find(objectName);
 				if (target != null)
 				{
@@ -224,12 +215,8 @@ public static class GameCenterMultiplayerBinding
 		else if (fields[0] == "LEFT" && fields.Length >= 2)
 		{
 			string id = fields[1];
-			Engine.RunOnMainThread(() =>
+			HandOn(connection, () =>
 			{
-				if (connection.closedByUs)
-				{
-					return;
-				}
 				Console.WriteLine("Game Center: player " + id + " left");
 				Action<string> handler = playerLeft;
 				if (handler != null)
@@ -238,6 +225,20 @@ public static class GameCenterMultiplayerBinding
 				}
 			});
 		}
+	}
+
+	/// <summary>
+	/// Runs the action on the main thread unless disconnect() has closed the connection by then.
+	/// </summary>
+	private static void HandOn(Connection connection, Action action)
+	{
+		Engine.RunOnMainThread(() =>
+		{
+			if (!connection.closedByUs)
+			{
+				action();
+			}
+		});
 	}
 
 	/// <summary>
