@@ -84,7 +84,7 @@ public class GameUtil
 		for (int i = 1; i <= players.Count; i++)
 		{
 			int index = (currentPlayerIndex + i) % players.Count;
-			if (!players[index].isFinished && !players[index].hasDisconnected)
+			if (IsPlaying(players[index]))
 			{
 				return index;
 			}
@@ -141,15 +141,12 @@ public class GameUtil
 	/// </summary>
 	public bool IsGameEnded()
 	{
-		int playing = 0;
-		foreach (Player player in players)
-		{
-			if (!player.isFinished && !player.hasDisconnected)
-			{
-				playing++;
-			}
-		}
-		return playing <= 1;
+		return players.FindAll(IsPlaying).Count <= 1;
+	}
+	
+	private static bool IsPlaying(Player player)
+	{
+		return !player.isFinished && !player.hasDisconnected;
 	}
 	
 	/// <summary>
