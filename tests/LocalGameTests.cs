@@ -8,6 +8,7 @@ using Xunit;
 public class LocalGameTests
 {
 	private static readonly string[] continueGame = {"click GUIMainMenu BtnContinueClicked", "panel"};
+	private static readonly string[] singlePlayerGame = {"click GUIMainMenu BtnSinglePlayerClicked", "click GUIOptions BtnStartClicked", "panel"};
 
 	private static string[] Move(int dice, string plane, float seconds)
 	{
@@ -175,7 +176,7 @@ public class LocalGameTests
 	{
 		using (Host host = new Host())
 		{
-			host.Do("click GUIMainMenu BtnSinglePlayerClicked", "click GUIOptions BtnStartClicked", "panel");
+			host.Do(singlePlayerGame);
 			string screen = host.Do("click Board BtnInGameSettingsClicked");
 			Assert.Contains("dialog: DialogSettings", screen);
 			Assert.Contains("game: PAUSED", screen);
@@ -208,7 +209,7 @@ public class LocalGameTests
 		string prefs = Host.NewPrefsFile();
 		using (Host host = new Host(prefs))
 		{
-			host.Do("click GUIMainMenu BtnSinglePlayerClicked", "click GUIOptions BtnStartClicked", "panel");
+			host.Do(singlePlayerGame);
 			host.Do(Move(6, "RED 0", 3));
 			host.Do("click Board BtnInGameSettingsClicked", "click DialogSettings BtnBackToMainMenuClicked");
 			string screen = host.Do(continueGame);
@@ -230,7 +231,7 @@ public class LocalGameTests
 	{
 		using (Host host = new Host())
 		{
-			host.Do("click GUIMainMenu BtnSinglePlayerClicked", "click GUIOptions BtnStartClicked", "panel");
+			host.Do(singlePlayerGame);
 			Assert.Contains("camera: 0, 0, size 240", host.Do("tap ImgBoard", "tap ImgBoard", "wait 1.5"));
 			Assert.Contains("camera: -50, -30, size 240", host.Do("drag 100 60"));
 			Assert.Contains("size 480", host.Do("pinch in"));
