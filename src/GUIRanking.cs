@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public class GUIRanking : GUIObject {
@@ -45,8 +46,9 @@ public class GUIRanking : GUIObject {
 	}
 
     #region initialize
-    private void InitContent()
+    private IEnumerator InitContent(float delay)
 	{	
+		yield return new WaitForSeconds(delay);
 		this.audioUtil.PlayBackgroundMusic();
 		
 		List<Player> allPlayers = this.gameUtil.players;

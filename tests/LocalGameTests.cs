@@ -131,7 +131,7 @@ public class LocalGameTests
 			string screen = host.Do(continueGame[0], continueGame[1], "wait 5");
 			Assert.Contains("dialog: DialogPlayerWin", screen);
 			Assert.Contains("image DialogPlayerWin/imgWinner: _Planes/plane_blue", screen);
-			screen = host.Do("click DialogPlayerWin BtnEndGameClicked");
+			screen = host.Do("click DialogPlayerWin BtnEndGameClicked", "wait 0.5");
 			Assert.Contains("image GUIRanking/imgWinner1: _Planes/plane_blue", screen);
 			Assert.DoesNotContain("imgWinner2", screen);
 			Assert.DoesNotContain("dialog:", screen);

@@ -581,11 +581,17 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Calls the named method, passing the value only when the method takes a parameter; what
-		/// it returns runs as a coroutine.
+		/// Runs the named method as a coroutine, passing the value only when the method takes a
+		/// parameter; a method that returns no IEnumerator is not started.
 		/// </summary>
 		public void StartCoroutine(string methodName, object value = null)
 		{
+			System.Reflection.MethodInfo method = Engine.FindMethod(GetType(), methodName, value != null);
+			if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
+			{
+				Debug.Log("Coroutine '" + methodName + "' couldn't be started!");
+				return;
+			}
 			Engine.Call(this, methodName, value);
 		}
 
