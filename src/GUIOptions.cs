@@ -84,6 +84,7 @@ public class GUIOptions : GUIObject {
         // The stored value counts pieces, not radio positions: 3 maps to radTakeOff1 and 1 maps to
         // radTakeOff3 (see SetTakeOffButtons).
         takeOffIndex = PlayerPrefs.GetInt("TakeOffNum", 3);
+        this.SetTakeOffButtons();
 	}
 	#endregion
 	

@@ -46,7 +46,9 @@ public class OptionsTests
 		}
 		using (Host host = new Host(prefs))
 		{
-			string screen = host.Do("click GUIMainMenu BtnSinglePlayerClicked", "click GUIOptions BtnMoreClicked");
+			// a game started without opening more options keeps the saved take-off count
+			host.Do("click GUIMainMenu BtnSinglePlayerClicked", "click GUIOptions BtnStartClicked", "panel");
+			string screen = host.Do("click Board BtnInGameSettingsClicked", "click DialogSettings BtnBackToMainMenuClicked", "click GUIMainMenu BtnSinglePlayerClicked", "click GUIOptions BtnMoreClicked");
 			Assert.Contains("enlarged GUIOptions/btnPlaneYellow", screen);
 			Assert.Contains("selected GUIOptions/radDiffculty3", screen);
 			Assert.Contains("selected GUIOptions/radTakeOff3", screen);
