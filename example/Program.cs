@@ -13,7 +13,7 @@ public static class Program
 {
 	private static readonly Vector3 screenCentre = new Vector3(320f, 480f, 0f);
 	private const string HelpText = "commands: click OBJECT METHOD | select OBJECT | panel [NAME] | tap OBJECT | plane COLOUR INDEX"
-		+ " | drag DX DY | pinch in|out | dice N | wait SECONDS | show | pause | resume | quit";
+		+ " | drag DX DY | pinch in|out [FRAMES] | dice N | wait SECONDS | show | pause | resume | quit";
 
 	public static void Main(string[] args)
 	{
@@ -84,7 +84,7 @@ public static class Program
 			Drag(float.Parse(words[1]), float.Parse(words[2]));
 			break;
 		case "pinch":
-			Pinch(words[1] == "out");
+			Pinch(words[1] == "out", words.Length > 2 ? int.Parse(words[2]) : 15);
 			break;
 		case "dice":
 			GameObject.Find("Board").GetComponent<GameController>().toRoll = int.Parse(words[1]);
@@ -164,12 +164,13 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Two fingers move apart (out) or together (in) by 10 pixels a frame for half a second.
+	/// Two fingers move apart (out) or together (in) by 10 pixels a frame, for half a second
+	/// unless another number of frames is given.
 	/// </summary>
-	private static void Pinch(bool isOut)
+	private static void Pinch(bool isOut, int frames)
 	{
 		float step = isOut ? 10f : -10f;
-		for (int i = 1; i <= 15; i++)
+		for (int i = 1; i <= frames; i++)
 		{
 			Touch left = new Touch { phase = TouchPhase.Moved, position = new Vector2(120f - step * i, 480f), deltaPosition = new Vector2(-step, 0f), deltaTime = Engine.FrameTime };
 			Touch right = new Touch { phase = TouchPhase.Moved, position = new Vector2(520f + step * i, 480f), deltaPosition = new Vector2(step, 0f), deltaTime = Engine.FrameTime };

@@ -281,8 +281,8 @@ public class GameController : MonoBehaviour {
 	
 	private void AutoTranslateCamera() {
 		bool isToTranslate = false;
-		float jumpToX = 0.0f;
-		float jumpToY = 0.0f;
+		float jumpToX = mainCamera.transform.position.x;
+		float jumpToY = mainCamera.transform.position.y;
 		
 		if (mainCamera.transform.position.x < rightPosX * currentScale) {
 			isToTranslate = true;

@@ -234,6 +234,8 @@ public class LocalGameTests
 			host.Do(singlePlayerGame);
 			Assert.Contains("camera: 0, 0, size 240", host.Do("tap ImgBoard", "tap ImgBoard", "wait 1.5"));
 			Assert.Contains("camera: -50, -30, size 240", host.Do("drag 100 60"));
+			// zooming out brings back only the axis out of bounds
+			Assert.Contains("camera: -225, -30, size 300", host.Do("drag 400 0", "pinch in 3", "wait 0.5"));
 			Assert.Contains("size 480", host.Do("pinch in"));
 			Assert.Contains("size 240", host.Do("pinch out"));
 			Assert.Contains("camera: 0, 0, size 480", host.Do(Move(6, "RED 0", 2)));
