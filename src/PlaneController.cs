@@ -907,11 +907,11 @@ public class PlaneController : MonoBehaviour
 			{
 				return (destination - (convertedLandIndex - 13));
 			}
-			else if (currentLandIndex >= 1 && currentLandIndex <= 11)
+			else if (convertedLandIndex >= 1 && convertedLandIndex <= 11)
 			{
 				return (destination - (convertedLandIndex + 39));
 			}
-			else if (currentLandIndex >= 59 && currentLandIndex <= 63)
+			else if (convertedLandIndex >= 59 && convertedLandIndex <= 63)
 			{
 				return (destination - (convertedLandIndex - 8));
 			}
@@ -923,11 +923,11 @@ public class PlaneController : MonoBehaviour
 			{
 				return (destination - (convertedLandIndex - 26));
 			}
-			else if (currentLandIndex >= 1 && currentLandIndex <= 24)
+			else if (convertedLandIndex >= 1 && convertedLandIndex <= 24)
 			{
 				return (destination - (convertedLandIndex + 26));
 			}
-			else if (currentLandIndex >= 65 && currentLandIndex <= 69)
+			else if (convertedLandIndex >= 65 && convertedLandIndex <= 69)
 			{
 				return (destination - (convertedLandIndex - 14));
 			}
@@ -939,11 +939,11 @@ public class PlaneController : MonoBehaviour
 			{
 				return (destination - (convertedLandIndex - 39));
 			}
-			else if (currentLandIndex >= 1 && currentLandIndex <= 37)
+			else if (convertedLandIndex >= 1 && convertedLandIndex <= 37)
 			{
 				return (destination - (convertedLandIndex + 13));
 			}
-			else if (currentLandIndex >= 71 && currentLandIndex <= 75)
+			else if (convertedLandIndex >= 71 && convertedLandIndex <= 75)
 			{
 				return (destination - (convertedLandIndex - 20));
 			}

@@ -160,6 +160,8 @@ public class LocalGameTests
 		// NORMAL scores both planes alike and takes the first; HARD moves the one RED is close behind
 		Assert.Contains("plane BLUE 0: land 41, on the way", ComputerMoves(1, 1, "BLUE computer 40 31 home home"));
 		Assert.Contains("plane BLUE 1: land 32, on the way", ComputerMoves(2, 1, "BLUE computer 40 31 home home"));
+		// NORMAL leaves a plane on the first land of its lane that this roll cannot bring to the end
+		Assert.Contains("plane YELLOW 1: land 23, on the way", ComputerMoves(1, 3, "YELLOW computer 58 20 home home"));
 	}
 
 	private static string ComputerMoves(int difficulty, int dice, string computer)
