@@ -30,6 +30,7 @@ public class DialogMessage : GUIObject {
 	{
 		// Raw text with no key, so it is not translated on a language switch.
 		this.message = msg;
+		lblMessage.TextName = string.Empty;
 		lblMessage.Text = this.message;
 	}
 	#endregion

@@ -119,7 +119,7 @@ public class DialogNews : MonoBehaviour {
 		WWW www = new WWW(this.apiUtil.newsImagePath);
 		yield return www;
 		// On a failed download, the current texture stays.
-		if(www != null && www.texture != null)	{
+		if(www != null && string.IsNullOrEmpty(www.error) && www.texture != null)	{
 			this.imgContent.renderer.material.mainTexture = www.texture;
 		}
     }

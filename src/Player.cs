@@ -642,7 +642,7 @@ public class Player
                     maxScore = planeController.score;
                 }
             }
-            return GetTopestPlane (planeToBeMoved);
+            return planeToBeMoved == null ? null : GetTopestPlane (planeToBeMoved);
         }
         return null;
     }
