@@ -43,7 +43,7 @@ public class APIUtil
 		yield return www;
 		if (www.error == null)
 		{
-			PlayerPrefs.SetString("Region", www.text.Trim());
+			PlayerPrefs.SetString(PrefName.Region, www.text.Trim());
 			mainController.StartGetInfoAPI();
 		}
 	}
@@ -53,7 +53,7 @@ public class APIUtil
 	/// </summary>
 	public IEnumerator GetInfo()
 	{
-		WWW www = new WWW(BaseUrl + "/news/" + PlayerPrefs.GetString("Region", string.Empty) + ".txt");
+		WWW www = new WWW(BaseUrl + "/news/" + PlayerPrefs.GetString(PrefName.Region, string.Empty) + ".txt");
 		yield return www;
 		string[] lines = www.text.Split('\n');
 		if (www.error == null && lines.Length > 1)

@@ -41,8 +41,8 @@ public class AudioUtil
 	
 	public bool IsMute
 	{
-		get { return PrefsUtil.GetBool("IsMute", false); }
-		set { PrefsUtil.SetBool("IsMute", value); }
+		get { return PrefsUtil.GetBool(PrefName.IsMute, false); }
+		set { PrefsUtil.SetBool(PrefName.IsMute, value); }
 	}
 	
 	/// <summary>

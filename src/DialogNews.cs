@@ -43,13 +43,13 @@ public class DialogNews : MonoBehaviour {
 	{
 		bool flag = false;
 		// Shows automatically on every third enable, and the counter wraps back to 0.
-		int counter = PlayerPrefs.GetInt("NewsCounter", 0);
+		int counter = PlayerPrefs.GetInt(PrefName.NewsCounter, 0);
 		counter ++;
 		if(counter > 2)	{
 			counter = 0;
 			flag = true;
 		}
-		PlayerPrefs.SetInt("NewsCounter", counter);
+		PlayerPrefs.SetInt(PrefName.NewsCounter, counter);
 		
 		return flag;
 	}
@@ -102,7 +102,7 @@ public class DialogNews : MonoBehaviour {
 		}
 		
 		//避免弹窗的自动弹出和手动点图标弹出打架，将变量设为0
-		PlayerPrefs.SetInt("NewsCounter", 0);
+		PlayerPrefs.SetInt(PrefName.NewsCounter, 0);
     }
 	
 	private bool GotRemoteContent()

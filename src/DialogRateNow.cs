@@ -12,7 +12,7 @@ public class DialogRateNow : GUIObject
 		base.OnEnable();
 		// FinishedTimes defaults to 0, so the message still reads sensibly before any game has
 		// been finished.
-		int @int = PlayerPrefs.GetInt("FinishedTimes", 0);
+		int @int = PlayerPrefs.GetInt(PrefName.FinishedTimes, 0);
 		string text = Language.Get("dgcomment_pls_comment");
 		// The localized string stores line breaks as a literal backslash-n, which must become a
 		// real newline before display.
@@ -30,7 +30,7 @@ public class DialogRateNow : GUIObject
 
 	private void BtnRateNowClicked()
 	{
-		PrefsUtil.SetBool("HasRated", true);
+		PrefsUtil.SetBool(PrefName.HasRated, true);
 		string url = "itms-apps://itunes.apple.com/WebObjects/MZStore.woa/wa/viewContentsUserReviews?id=APP_STORE_ID&onlyLatestVersion=true&pageNumber=0&sortOrdering=1&type=Purple+Software";
 		Application.OpenURL(url);
 		base.gameObject.SetActiveRecursively(false);

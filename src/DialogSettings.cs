@@ -118,7 +118,7 @@ public class DialogSettings : GUIObject
 
 	private void InitSpeedButton()
 	{
-		int @int = PlayerPrefs.GetInt("Speed", 0);
+		int @int = PlayerPrefs.GetInt(PrefName.Speed, 0);
 		this.btnSpeed.SetState(@int);
 	}
 
@@ -188,7 +188,7 @@ public class DialogSettings : GUIObject
 			num = 0;
 		}
 		this.btnSpeed.SetToggleState(num);
-		PlayerPrefs.SetInt("Speed", num);
+		PlayerPrefs.SetInt(PrefName.Speed, num);
 		this.gameUtil.UpdatePlaneSpeed(num);
 	}
 

@@ -73,7 +73,7 @@ public class GUIMainMenu : GUIObject
         }
 
         // A stored LastPlayerId of 0 or more means there is a saved match to continue.
-        if (PlayerPrefs.GetInt ("LastPlayerId", -1) > -1) {
+        if (PlayerPrefs.GetInt (PrefName.LastPlayerIndex, -1) > -1) {
             btnContinue.controlIsEnabled = true;
         } else {
             btnContinue.controlIsEnabled = false;
@@ -100,7 +100,7 @@ public class GUIMainMenu : GUIObject
     void BtnContinueClicked ()
     {
         // Checked again on click, so the button does nothing if the saved key is gone.
-        if (PlayerPrefs.HasKey ("LastPlayerId")) {
+        if (PlayerPrefs.HasKey (PrefName.LastPlayerIndex)) {
             audioUtil.PlaySoundEffect (SoundEffectType.ButtonClick);
             guiHUD.SetActiveRecursively (true);
             gameController.RestoreGame ();

@@ -83,7 +83,7 @@ public class GUIOptions : GUIObject {
         InitDifficulty();
         // The stored value counts pieces, not radio positions: 3 maps to radTakeOff1 and 1 maps to
         // radTakeOff3 (see SetTakeOffButtons).
-        takeOffIndex = PlayerPrefs.GetInt("TakeOffNum", 3);
+        takeOffIndex = PlayerPrefs.GetInt(PrefName.TakeOffNum, 3);
         this.SetTakeOffButtons();
 	}
 	#endregion
@@ -257,7 +257,7 @@ public class GUIOptions : GUIObject {
 	/// </summary>
 	private List<Player> RestorePlayerData()
 	{
-		int playerCount = PlayerPrefs.GetInt("LastPlayerCount", 0);
+		int playerCount = PlayerPrefs.GetInt(PrefName.LastPlayerCount, 0);
 		
 		if(playerCount > 0)	{
 			List<Player> playerList = new List<Player>();
@@ -277,7 +277,7 @@ public class GUIOptions : GUIObject {
     private void InitDifficulty()
     {
         // An unknown stored value falls through to Easy.
-        Difficulty difficulty = (Difficulty)PlayerPrefs.GetInt("Difficulty", 0);
+        Difficulty difficulty = (Difficulty)PlayerPrefs.GetInt(PrefName.Difficulty, 0);
         switch (difficulty)
         {
             case Difficulty.EASY: this.radDiffculty1.Value = true; break;
@@ -373,14 +373,14 @@ public class GUIOptions : GUIObject {
     #region save and restore game state
     private void SaveGameSettings()
     {
-        PlayerPrefs.SetInt("Difficulty", (int)gameUtil.difficulty);
+        PlayerPrefs.SetInt(PrefName.Difficulty, (int)gameUtil.difficulty);
         // Saves the length of the take-off list, not takeOffIndex, and OnEnable reads this value
         // back as the count.
-        PlayerPrefs.SetInt("TakeOffNum", gameUtil.takeOffNums.Count);
+        PlayerPrefs.SetInt(PrefName.TakeOffNum, gameUtil.takeOffNums.Count);
 
         if (gameUtil.players != null && gameUtil.players.Count > 0)
         {
-            PlayerPrefs.SetInt("LastPlayerCount", gameUtil.players.Count);
+            PlayerPrefs.SetInt(PrefName.LastPlayerCount, gameUtil.players.Count);
             int index = 0;
             foreach (Player player in gameUtil.players)
             {

@@ -159,31 +159,31 @@ public class GUIRanking : GUIObject {
 	{
 		if(player != null)	
 		{
-			int count = PlayerPrefs.GetInt("FinishedTimes", 0) + 1;	
-			PlayerPrefs.SetInt("FinishedTimes", count);
+			int count = PlayerPrefs.GetInt(PrefName.FinishedTimes, 0) + 1;	
+			PlayerPrefs.SetInt(PrefName.FinishedTimes, count);
 			// Games played are reported to Game Center only when the player is authenticated.
 			if (MultiplayerUtil.GetInstance().IsPlayerAuthenticated) {
 				GameCenterBinding.reportScore(count, this.gameUtil.GetLeaderBoardId("number_of_games_played"));
 			}
 			
 			if(player.isHuman)	{
-				count = PlayerPrefs.GetInt("PlayerWinTimes", 0) + 1;
-				PlayerPrefs.SetInt("PlayerWinTimes", count);
+				count = PlayerPrefs.GetInt(PrefName.PlayerWinTimes, 0) + 1;
+				PlayerPrefs.SetInt(PrefName.PlayerWinTimes, count);
 				// Unlike the games-played report above, the win report is sent with no
 				// authentication check.
 				GameCenterBinding.reportScore(count, this.gameUtil.GetLeaderBoardId("offline_win_count"));
 			}	else	{
-				count = PlayerPrefs.GetInt("PlayerLossTimes", 0) + 1;
-				PlayerPrefs.SetInt("PlayerLossTimes", count);
+				count = PlayerPrefs.GetInt(PrefName.PlayerLossTimes, 0) + 1;
+				PlayerPrefs.SetInt(PrefName.PlayerLossTimes, count);
 			}
 		}
 	}
 	
 	private void ShowRateNowDialog()
 	{
-		bool hasRated = PrefsUtil.GetBool("HasRated", false);
+		bool hasRated = PrefsUtil.GetBool(PrefName.HasRated, false);
 		if(!hasRated)	{
-			int gamePlayedTimes = PlayerPrefs.GetInt("FinishedTimes", 0);
+			int gamePlayedTimes = PlayerPrefs.GetInt(PrefName.FinishedTimes, 0);
 			// Asks for a rating on every eighth finished game (8, 16, ...) until the player has
 			// rated.
 			if(gamePlayedTimes > 1 && gamePlayedTimes%8 == 0)	{

@@ -26,9 +26,9 @@ public class GUIStats : GUIObject {
 		base.OnEnable();	
 		
 		// These keys are the same counters GUIRanking increments.
-		txtPlayedTimes.Text = PlayerPrefs.GetInt("FinishedTimes", 0) + string.Empty;
-		txtPlayerWin.Text = PlayerPrefs.GetInt("PlayerWinTimes", 0) + string.Empty;
-		txtComputerWin.Text = PlayerPrefs.GetInt("PlayerLossTimes", 0) + string.Empty;
+		txtPlayedTimes.Text = PlayerPrefs.GetInt(PrefName.FinishedTimes, 0) + string.Empty;
+		txtPlayerWin.Text = PlayerPrefs.GetInt(PrefName.PlayerWinTimes, 0) + string.Empty;
+		txtComputerWin.Text = PlayerPrefs.GetInt(PrefName.PlayerLossTimes, 0) + string.Empty;
 	}
 	#endregion
 
@@ -37,9 +37,9 @@ public class GUIStats : GUIObject {
 	{
 		audioUtil.PlaySoundEffect(SoundEffectType.ButtonClick);
 		// Resets only the local counters. Scores already reported to Game Center stay unchanged.
-		PlayerPrefs.SetInt("FinishedTimes", 0);
-		PlayerPrefs.SetInt("PlayerWinTimes", 0);
-		PlayerPrefs.SetInt("PlayerLossTimes", 0);
+		PlayerPrefs.SetInt(PrefName.FinishedTimes, 0);
+		PlayerPrefs.SetInt(PrefName.PlayerWinTimes, 0);
+		PlayerPrefs.SetInt(PrefName.PlayerLossTimes, 0);
 		
 		txtPlayedTimes.Text = "0";
 		txtPlayerWin.Text = "0";

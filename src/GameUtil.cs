@@ -246,7 +246,7 @@ public class GameUtil
 		if (isRestore)
 		{
 			players = new List<Player>();
-			int playerCount = PlayerPrefs.GetInt("LastPlayerCount", 0);
+			int playerCount = PlayerPrefs.GetInt(PrefName.LastPlayerCount, 0);
 			for (int i = 0; i < playerCount; i++)
 			{
 				Player player = new Player(i);
@@ -257,9 +257,9 @@ public class GameUtil
 					finishedPlayers.Add(player);
 				}
 			}
-			currentPlayerIndex = PlayerPrefs.GetInt("LastPlayerId", 0);
-			difficulty = (Difficulty)PlayerPrefs.GetInt("Difficulty", 0);
-			SetTakeOffNumbers(PlayerPrefs.GetInt("TakeOffNum", 3));
+			currentPlayerIndex = PlayerPrefs.GetInt(PrefName.LastPlayerIndex, 0);
+			difficulty = (Difficulty)PlayerPrefs.GetInt(PrefName.Difficulty, 0);
+			SetTakeOffNumbers(PlayerPrefs.GetInt(PrefName.TakeOffNum, 3));
 		}
 		else
 		{
@@ -359,12 +359,12 @@ public class GameUtil
 		{
 			return;
 		}
-		PlayerPrefs.SetInt("LastPlayerCount", tempPlayers.Count);
+		PlayerPrefs.SetInt(PrefName.LastPlayerCount, tempPlayers.Count);
 		for (int i = 0; i < tempPlayers.Count; i++)
 		{
 			tempPlayers[i].SaveData(i);
 		}
-		PlayerPrefs.SetInt("LastPlayerId", tempPlayerIndex);
+		PlayerPrefs.SetInt(PrefName.LastPlayerIndex, tempPlayerIndex);
 		if (savePrefs)
 		{
 			PlayerPrefs.Save();
@@ -376,7 +376,7 @@ public class GameUtil
 	/// </summary>
 	public void CleanContinueStatus()
 	{
-		PlayerPrefs.DeleteKey("LastPlayerId");
+		PlayerPrefs.DeleteKey(PrefName.LastPlayerIndex);
 	}
 	#endregion
 	
@@ -400,12 +400,12 @@ public class GameUtil
 	{
 		string today = MultiplayerUtil.Today();
 		int times = 1;
-		if (PlayerPrefs.GetString("OnlineMPPlayedDate", string.Empty) == today)
+		if (PlayerPrefs.GetString(PrefName.OnlineMPPlayedDate, string.Empty) == today)
 		{
-			times += PlayerPrefs.GetInt("OnlineMPPlayedTimes", 0);
+			times += PlayerPrefs.GetInt(PrefName.OnlineMPPlayedTimes, 0);
 		}
-		PlayerPrefs.SetString("OnlineMPPlayedDate", today);
-		PlayerPrefs.SetInt("OnlineMPPlayedTimes", times);
+		PlayerPrefs.SetString(PrefName.OnlineMPPlayedDate, today);
+		PlayerPrefs.SetInt(PrefName.OnlineMPPlayedTimes, times);
 	}
 	
 	/// <summary>
@@ -416,7 +416,7 @@ public class GameUtil
 	{
 		MultiplayerUtil multiplayerUtil = MultiplayerUtil.GetInstance();
 		Player me = multiplayerUtil.me;
-		multiplayerUtil.RecordMyResult(PrefsUtil.GetBool("HasPausedRecently", false) ? (System.Action)me.OMAddLossCount : me.OMAddDrawCount);
+		multiplayerUtil.RecordMyResult(PrefsUtil.GetBool(PrefName.HasPausedRecently, false) ? (System.Action)me.OMAddLossCount : me.OMAddDrawCount);
 		OMUpdatePlayedTimes();
 		multiplayerUtil.isOnlineMultiplayer = false;
 		NotifyCleanGame();

@@ -27,17 +27,17 @@ public class MainController : MonoBehaviour
 		InitializeThings();
 		
 		// for preventing automatic phone call from removing ads.
-		if (!PlayerPrefs.HasKey("HasAds"))
+		if (!PlayerPrefs.HasKey(PrefName.HasAds))
 		{
 			adsUtil.displayAds = true;
 			gameUtil.limitOnlineMP = true;
-			PrefsUtil.SetBool("HasAds", true);
-			PrefsUtil.SetBool("LimitOnlineMP", true);
+			PrefsUtil.SetBool(PrefName.HasAds, true);
+			PrefsUtil.SetBool(PrefName.LimitOnlineMP, true);
 		}
 		else
 		{
-			adsUtil.displayAds = PrefsUtil.GetBool("HasAds", true);
-			gameUtil.limitOnlineMP = PrefsUtil.GetBool("LimitOnlineMP", true);
+			adsUtil.displayAds = PrefsUtil.GetBool(PrefName.HasAds, true);
+			gameUtil.limitOnlineMP = PrefsUtil.GetBool(PrefName.LimitOnlineMP, true);
 		}
 		
 		StartCoroutine(InitThingsLater());
@@ -84,7 +84,7 @@ public class MainController : MonoBehaviour
 		APIUtil apiUtil = APIUtil.GetInstance();
 		// Without a stored region it first resolves one; otherwise it goes straight to fetching
 		// info.
-		if (!PlayerPrefs.HasKey("Region"))
+		if (!PlayerPrefs.HasKey(PrefName.Region))
 		{
 			StartCoroutine(apiUtil.InitRegion());
 		}

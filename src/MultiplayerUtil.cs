@@ -75,8 +75,8 @@ public class MultiplayerUtil
 		{
 			return true;
 		}
-		return PlayerPrefs.GetString("OnlineMPPlayedDate", string.Empty) != Today()
-			|| PlayerPrefs.GetInt("OnlineMPPlayedTimes", 0) < 1;
+		return PlayerPrefs.GetString(PrefName.OnlineMPPlayedDate, string.Empty) != Today()
+			|| PlayerPrefs.GetInt(PrefName.OnlineMPPlayedTimes, 0) < 1;
 	}
 	
 	public static string Today()
@@ -104,13 +104,13 @@ public class MultiplayerUtil
 	{
 		if (isOnlineMultiplayer)
 		{
-			PrefsUtil.SetBool("HasPausedRecently", true);
+			PrefsUtil.SetBool(PrefName.HasPausedRecently, true);
 		}
 	}
 	
 	public void ResetQuitGameStatus()
 	{
-		PrefsUtil.SetBool("HasPausedRecently", false);
+		PrefsUtil.SetBool(PrefName.HasPausedRecently, false);
 	}
 	
 	/// <summary>

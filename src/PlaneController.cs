@@ -101,10 +101,10 @@ public class PlaneController : MonoBehaviour
 		this.colour = colour;
 		int colourInt = (int)colour;
 		
-		currentLandIndex = PlayerPrefs.GetInt(GetPrefName("PlLandIndex_", colourInt, index), 0);
-		homeLandIndex = PlayerPrefs.GetInt(GetPrefName("PlHomeLandIndex_", colourInt, index), 0);
-		hasTakenOff = PrefsUtil.GetBool(GetPrefName("PlTakenOff_", colourInt, index), false);
-		hasReachedDestination = PrefsUtil.GetBool(GetPrefName("PlReachedDes_", colourInt, index), false);
+		currentLandIndex = PlayerPrefs.GetInt(GetPrefName(PrefName.PlaneLandIndex, colourInt, index), 0);
+		homeLandIndex = PlayerPrefs.GetInt(GetPrefName(PrefName.PlaneHomeLandIndex, colourInt, index), 0);
+		hasTakenOff = PrefsUtil.GetBool(GetPrefName(PrefName.PlaneTakenOff, colourInt, index), false);
+		hasReachedDestination = PrefsUtil.GetBool(GetPrefName(PrefName.PlaneReachedDestination, colourInt, index), false);
 		
 		Land land = landUtil.GetLandAt(currentLandIndex);
 		transform.localPosition = new Vector3(land.x, land.y, transform.position.z);
@@ -142,7 +142,7 @@ public class PlaneController : MonoBehaviour
 	
 	private void InitPlaneSpeed()
 	{
-		int speed = PlayerPrefs.GetInt("Speed", 0);
+		int speed = PlayerPrefs.GetInt(PrefName.Speed, 0);
 		UpdatePlaneSpeed(speed);
 	}
 	

@@ -17,10 +17,10 @@ public class PlaneData
 	public void SaveData(int index)
 	{
 		int colourInt = (int)colour;
-		PlayerPrefs.SetInt(GetPrefName("PlLandIndex_", colourInt, index), currentLandIndex);
-		PlayerPrefs.SetInt(GetPrefName("PlHomeLandIndex_", colourInt, index), homeLandIndex);
-		PrefsUtil.SetBool(GetPrefName("PlTakenOff_", colourInt, index), hasTakenOff);
-		PrefsUtil.SetBool(GetPrefName("PlReachedDes_", colourInt, index), hasReachedDestination);
+		PlayerPrefs.SetInt(GetPrefName(PrefName.PlaneLandIndex, colourInt, index), currentLandIndex);
+		PlayerPrefs.SetInt(GetPrefName(PrefName.PlaneHomeLandIndex, colourInt, index), homeLandIndex);
+		PrefsUtil.SetBool(GetPrefName(PrefName.PlaneTakenOff, colourInt, index), hasTakenOff);
+		PrefsUtil.SetBool(GetPrefName(PrefName.PlaneReachedDestination, colourInt, index), hasReachedDestination);
 	}
 	
 	private string GetPrefName(string prefix, int colourInt, int index)

@@ -115,8 +115,8 @@ public class Player
         // Offline seats are rebuilt from the "PType_<index>" and "PColour_<index>" keys written by
         // SaveData or SaveBriefData; a missing type key defaults to human and a missing colour key
         // to enum value 0.
-        this.isHuman = PrefsUtil.GetBool (GetPrefName ("PType_", index), true);
-        this.colour = (MyColour)PlayerPrefs.GetInt (GetPrefName ("PColour_", index), 0);
+        this.isHuman = PrefsUtil.GetBool (GetPrefName (PrefName.PlayerType, index), true);
+        this.colour = (MyColour)PlayerPrefs.GetInt (GetPrefName (PrefName.PlayerColour, index), 0);
     }
 
     private void InitUtils ()
@@ -217,8 +217,8 @@ public class Player
     {
         // Must run after the constructor that takes an index, because CreatePlanes picks its
         // prefab from colour.
-        this.isFinished = PrefsUtil.GetBool (GetPrefName ("PFinish_", index), false);
-        this.rolled6Count = PlayerPrefs.GetInt (GetPrefName ("PRolled6_", index), 0);
+        this.isFinished = PrefsUtil.GetBool (GetPrefName (PrefName.PlayerHasFinished, index), false);
+        this.rolled6Count = PlayerPrefs.GetInt (GetPrefName (PrefName.PlayerRolled6Count, index), 0);
         CreatePlanes (false);
         int planeIndex = 0;
         if (planes != null) {
@@ -239,10 +239,10 @@ public class Player
     /// </param>
     public void SaveData (int index)
     {
-        PrefsUtil.SetBool (GetPrefName ("PType_", index), isHuman);
-        PlayerPrefs.SetInt (GetPrefName ("PColour_", index), (int)colour);
-        PrefsUtil.SetBool (GetPrefName ("PFinish_", index), isFinished);
-        PlayerPrefs.SetInt (GetPrefName ("PRolled6_", index), rolled6Count);
+        PrefsUtil.SetBool (GetPrefName (PrefName.PlayerType, index), isHuman);
+        PlayerPrefs.SetInt (GetPrefName (PrefName.PlayerColour, index), (int)colour);
+        PrefsUtil.SetBool (GetPrefName (PrefName.PlayerHasFinished, index), isFinished);
+        PlayerPrefs.SetInt (GetPrefName (PrefName.PlayerRolled6Count, index), rolled6Count);
         
         // Needs more than one entry, so a snapshot with a single plane is never saved.
         if (planeDataList != null && planeDataList.Count > 1) {
@@ -262,8 +262,8 @@ public class Player
     /// </param>
     public void SaveBriefData (int index)
     {
-        PrefsUtil.SetBool (GetPrefName ("PType_", index), isHuman);
-        PlayerPrefs.SetInt (GetPrefName ("PColour_", index), (int)colour);
+        PrefsUtil.SetBool (GetPrefName (PrefName.PlayerType, index), isHuman);
+        PlayerPrefs.SetInt (GetPrefName (PrefName.PlayerColour, index), (int)colour);
     }
 
     /// <summary>
@@ -342,9 +342,9 @@ public class Player
     
     public void InitMyStats ()
     {
-        winCount = PlayerPrefs.GetInt ("OMPlayerWinTimes", 0);
-        drawCount = PlayerPrefs.GetInt ("OMPlayerDrawTimes", 0);
-        lossCount = PlayerPrefs.GetInt ("OMPlayerLossTimes", 0);
+        winCount = PlayerPrefs.GetInt (PrefName.OMPlayerWinTimes, 0);
+        drawCount = PlayerPrefs.GetInt (PrefName.OMPlayerDrawTimes, 0);
+        lossCount = PlayerPrefs.GetInt (PrefName.OMPlayerLossTimes, 0);
     }
 
     public string GetPlayerInfoStr ()
@@ -675,8 +675,8 @@ public class Player
     
     public void AddFinishedTimes ()
     {
-        int finishedTimes = PlayerPrefs.GetInt ("FinishedTimes", 0) + 1;
-        PlayerPrefs.SetInt ("FinishedTimes", finishedTimes);
+        int finishedTimes = PlayerPrefs.GetInt (PrefName.FinishedTimes, 0) + 1;
+        PlayerPrefs.SetInt (PrefName.FinishedTimes, finishedTimes);
         // The counter is cumulative in PlayerPrefs and the running total is reported each time,
         // not the increment.
         GameCenterBinding.reportScore (finishedTimes, gameUtil.GetLeaderBoardId ("number_of_games_played"));
@@ -684,8 +684,8 @@ public class Player
     
     public void OMAddWinCount ()
     {
-        winCount = PlayerPrefs.GetInt ("OMPlayerWinTimes", 0) + 1;
-        PlayerPrefs.SetInt ("OMPlayerWinTimes", winCount);
+        winCount = PlayerPrefs.GetInt (PrefName.OMPlayerWinTimes, 0) + 1;
+        PlayerPrefs.SetInt (PrefName.OMPlayerWinTimes, winCount);
         GameCenterBinding.reportScore (winCount, gameUtil.GetLeaderBoardId ("online_win_count"));
     }
 
@@ -694,27 +694,27 @@ public class Player
     /// </summary>
     public void OMAddLossCount ()
     {
-        lossCount = PlayerPrefs.GetInt ("OMPlayerLossTimes", 0) + 1;
-        PlayerPrefs.SetInt ("OMPlayerLossTimes", lossCount);
+        lossCount = PlayerPrefs.GetInt (PrefName.OMPlayerLossTimes, 0) + 1;
+        PlayerPrefs.SetInt (PrefName.OMPlayerLossTimes, lossCount);
     }
 
     public void OMAddDrawCount ()
     {
-        drawCount = PlayerPrefs.GetInt ("OMPlayerDrawTimes", 0) + 1;
-        PlayerPrefs.SetInt ("OMPlayerDrawTimes", drawCount);
+        drawCount = PlayerPrefs.GetInt (PrefName.OMPlayerDrawTimes, 0) + 1;
+        PlayerPrefs.SetInt (PrefName.OMPlayerDrawTimes, drawCount);
     }
     
     public void OMAddCrashedPlanesCount (int crashedCount)
     {
-        planesCrashedCount = PlayerPrefs.GetInt ("OMCrashedCount", 0) + crashedCount;
-        PlayerPrefs.SetInt ("OMCrashedCount", planesCrashedCount);
+        planesCrashedCount = PlayerPrefs.GetInt (PrefName.OMCRASHED_PLANE_COUNT, 0) + crashedCount;
+        PlayerPrefs.SetInt (PrefName.OMCRASHED_PLANE_COUNT, planesCrashedCount);
         GameCenterBinding.reportScore (planesCrashedCount, gameUtil.GetLeaderBoardId ("number_of_eaten_pieces"));
     }
 
     public void OMAddBeingCrashedPlanesCount (int crashedCount)
     {
-        planesBeingCrashedCount = PlayerPrefs.GetInt ("OMBeingCrashedCount", 0) + crashedCount;
-        PlayerPrefs.SetInt ("OMBeingCrashedCount", planesBeingCrashedCount);
+        planesBeingCrashedCount = PlayerPrefs.GetInt (PrefName.OMBEING_CRASHEDN_PLANE_COUNT, 0) + crashedCount;
+        PlayerPrefs.SetInt (PrefName.OMBEING_CRASHEDN_PLANE_COUNT, planesBeingCrashedCount);
         GameCenterBinding.reportScore (planesBeingCrashedCount, gameUtil.GetLeaderBoardId ("number_of_pieces_being_eaten"));
     }
     
