@@ -2,7 +2,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// Jobs 4 to 9: a local game on one device, played with fixed dice; saved games near a turning
+/// A local game on one device, played with fixed dice; saved games near a turning
 /// point are continued as a user continues one.
 /// </summary>
 public class LocalGameTests

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Jobs 2, 10 to 14 and 18: the main menu, statistics, language, rules, about us, the shop and the
+/// The main menu, statistics, language, rules, about us, the shop and the
 /// dialogs, run through the host as a user runs them. Expected texts come from the language
 /// database the game reads (0 English, 1 Traditional, 2 Simplified Chinese). DialogFullVersion is
 /// shown as a button of the scene shows it (`panel DialogFullVersion`).

@@ -6,7 +6,7 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// Job 15: online play for 2 or 4 through the relay: the checks before matchmaking, colours,
+/// Online play for 2 or 4 through the relay: the checks before matchmaking, colours,
 /// turns, crashes and player stats on every member, the turn timer, leaving and lost connections,
 /// and the results kept.
 /// </summary>

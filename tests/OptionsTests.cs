@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// Job 3: the options of a single player or local game, the game they start, and the same choices
+/// The options of a single player or local game, the game they start, and the same choices
 /// shown again next time.
 /// </summary>
 public class OptionsTests

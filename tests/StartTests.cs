@@ -2,7 +2,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// Jobs 1, 16 and 17: the start, the news dialog, and the app going to the background and quitting.
+/// The start, the news dialog, and the app going to the background and quitting.
 /// </summary>
 public class StartTests
 {
