@@ -493,9 +493,8 @@ public class PlaneController : MonoBehaviour
 	{
 		Land currLand = landUtil.GetLandAt(currenIndex);
 		Land targetLand = landUtil.GetLandAt(targetIndex);
-		// 57.29578 converts radians to degrees, and the ±90 offset turns the sprite's facing
-		// toward the target.
-		float angle = Mathf.Atan((targetLand.y - currLand.y) / (targetLand.x - currLand.x)) * 57.29578f;
+		// The ±90 offset turns the sprite's facing toward the target.
+		float angle = Mathf.Atan((targetLand.y - currLand.y) / (targetLand.x - currLand.x)) * Mathf.Rad2Deg;
 		
 		if (targetLand.x >= currLand.x)
 		{

@@ -162,6 +162,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
+		public const float Rad2Deg = 180f / PI;
 
 		public static float Sin(float f)
 		{
