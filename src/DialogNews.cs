@@ -41,17 +41,17 @@ public class DialogNews : MonoBehaviour {
 	
 	private bool ShouldAutoShow()
 	{
-		bool flag = false;
+		bool shouldShow = false;
 		// Shows automatically on every third enable, and the counter wraps back to 0.
 		int counter = PlayerPrefs.GetInt(PrefName.NewsCounter, 0);
 		counter ++;
 		if(counter > 2)	{
 			counter = 0;
-			flag = true;
+			shouldShow = true;
 		}
 		PlayerPrefs.SetInt(PrefName.NewsCounter, counter);
 		
-		return flag;
+		return shouldShow;
 	}
 	#endregion
 	

@@ -12,14 +12,14 @@ public class DialogRateNow : GUIObject
 		base.OnEnable();
 		// FinishedTimes defaults to 0, so the message still reads sensibly before any game has
 		// been finished.
-		int @int = PlayerPrefs.GetInt(PrefName.FinishedTimes, 0);
+		int finishedTimes = PlayerPrefs.GetInt(PrefName.FinishedTimes, 0);
 		string text = Language.Get("dgcomment_pls_comment");
 		// The localized string stores line breaks as a literal backslash-n, which must become a
 		// real newline before display.
 		text = text.Replace("\\n", "\n");
 		// Every "#" in the text is replaced with the finished-game count, e.g. "Finished # games"
 		// becomes "Finished 12 games".
-		text = text.Replace("#", @int + string.Empty);
+		text = text.Replace("#", finishedTimes + string.Empty);
 		this.txtMessage.Text = text;
 	}
 

@@ -118,8 +118,8 @@ public class DialogSettings : GUIObject
 
 	private void InitSpeedButton()
 	{
-		int @int = PlayerPrefs.GetInt(PrefName.Speed, 0);
-		this.btnSpeed.SetState(@int);
+		int speed = PlayerPrefs.GetInt(PrefName.Speed, 0);
+		this.btnSpeed.SetState(speed);
 	}
 
 	public void ChkEnableZoomClicked()
@@ -178,18 +178,18 @@ public class DialogSettings : GUIObject
 	public void BtnSpeedClicked()
 	{
 		// Speed flips between 0 and 1, is saved under "Speed" and is applied to the plane at once.
-		int num = this.btnSpeed.ToggleState();
-		if (num == 0)
+		int speed = this.btnSpeed.ToggleState();
+		if (speed == 0)
 		{
-			num = 1;
+			speed = 1;
 		}
 		else
 		{
-			num = 0;
+			speed = 0;
 		}
-		this.btnSpeed.SetToggleState(num);
-		PlayerPrefs.SetInt(PrefName.Speed, num);
-		this.gameUtil.UpdatePlaneSpeed(num);
+		this.btnSpeed.SetToggleState(speed);
+		PlayerPrefs.SetInt(PrefName.Speed, speed);
+		this.gameUtil.UpdatePlaneSpeed(speed);
 	}
 
 	public void BtnContinueClicked()

@@ -146,8 +146,7 @@ public class GUIMainMenu : GUIObject
     void BtnMoreGamesClicked ()
     {
         audioUtil.PlaySoundEffect (SoundEffectType.ButtonClick);
-        string url = string.Empty;
-        url = "itms-apps://ax.search.itunes.apple.com/WebObjects/MZSearch.woa/wa/search?media=software&term=examplestudio";
+        string url = "itms-apps://ax.search.itunes.apple.com/WebObjects/MZSearch.woa/wa/search?media=software&term=examplestudio";
         Application.OpenURL (url);
     }
 

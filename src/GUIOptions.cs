@@ -108,7 +108,7 @@ public class GUIOptions : GUIObject {
                     // decides between a human and a computer player.
                     if (radPlanes[i*3+2].Value == false)
                     {
-                        player = new Player((MyColour)i, (bool)radPlanes[i*3].Value);
+                        player = new Player((MyColour)i, radPlanes[i*3].Value);
                         playerList.Add(player);
                     }
                 }

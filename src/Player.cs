@@ -286,25 +286,25 @@ public class Player
         GameObject planeObj;
         PlaneController planeController;
         UnityEngine.Object planePrefabObj = null;
-        // Each colour owns a block of five layer numbers starting at 77, 82, 87 or 92; plane i
-        // uses base + i. For example yellow plane 3 uses 85. A colour outside the four cases keeps
-        // base 77 but has no prefab, so Instantiate gets null.
-        int layer = 77;
+        // Each colour's hangar lands start at 77, 82, 87 or 92; plane i stands on start + i. For
+        // example yellow plane 3 uses 85. A colour outside the four cases keeps start 77 but has
+        // no prefab, so Instantiate gets null.
+        int homeLandIndex = 77;
         switch (colour) {
         case MyColour.RED:
-            layer = 77;
+            homeLandIndex = 77;
             planePrefabObj = Resources.Load ("_Prefabs/PlaneRed");
             break;
         case MyColour.YELLOW:
-            layer = 82;
+            homeLandIndex = 82;
             planePrefabObj = Resources.Load ("_Prefabs/PlaneYellow");
             break;
         case MyColour.BLUE:
-            layer = 87;
+            homeLandIndex = 87;
             planePrefabObj = Resources.Load ("_Prefabs/PlaneBlue");
             break;
         case MyColour.GREEN:
-            layer = 92;
+            homeLandIndex = 92;
             planePrefabObj = Resources.Load ("_Prefabs/PlaneGreen");
             break;
         }
@@ -315,7 +315,7 @@ public class Player
             // Only a new game initialises the planes; on restore RestoreData sets their state
             // instead.
             if (isNew) {
-                planeController.Init (i, layer + i, layer + i, colour);
+                planeController.Init (i, homeLandIndex + i, homeLandIndex + i, colour);
             }
             planes.Add (planeController);
         }
@@ -444,14 +444,14 @@ public class Player
                 return GetTopestPlane (takenOffPlanes [UnityEngine.Random.Range (0, takenOffPlanes.Count)]);
             }
         } else {
-            int tmpIndex;
+            int tmpStepsCanMove;
             bool tmpCanReachDestination;
             int tmpEatenNumber;
             foreach (PlaneController planeController in planes) {
                 // Called for its side effects: it fills stepsCanMove, willReachDestination and
                 // eatenPlaneCount, which are read right after.
                 planeController.GetLandIndexAfterMoving (rolledNumber);
-                tmpIndex = planeController.stepsCanMove;
+                tmpStepsCanMove = planeController.stepsCanMove;
                 tmpCanReachDestination = planeController.willReachDestination;
                 tmpEatenNumber = planeController.eatenPlaneCount;
                 planeController.score = 0;
@@ -503,17 +503,17 @@ public class Player
 
                     // Moving for safety
                     if (difficulty == Difficulty.NORMAL) {
-                        if (tmpIndex >= 5) {
+                        if (tmpStepsCanMove >= 5) {
                             planeController.score += 5;
                         }
                     } else {
-                        if (tmpIndex >= 7 && tmpIndex <= 8) {
+                        if (tmpStepsCanMove >= 7 && tmpStepsCanMove <= 8) {
                             planeController.score += 5;
                         }
-                        if (tmpIndex >= 9 && tmpIndex <= 10) {
+                        if (tmpStepsCanMove >= 9 && tmpStepsCanMove <= 10) {
                             planeController.score += 10;
                         }
-                        if (tmpIndex > 10) {
+                        if (tmpStepsCanMove > 10) {
                             planeController.score += 20;
                         }
                     }
