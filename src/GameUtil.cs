@@ -389,7 +389,7 @@ public class GameUtil
 	{
 		MultiplayerUtil multiplayerUtil = MultiplayerUtil.GetInstance();
 		Player me = multiplayerUtil.me;
-		multiplayerUtil.RecordMyResult(finishedPlayers[0] == me ? (System.Action)me.OMAddWinCount : me.OMAddLossCount);
+		multiplayerUtil.RecordMyResult(finishedPlayers[0] == me ? me.OMAddWinCount : me.OMAddLossCount);
 		hasSavedPlayerStats = true;
 	}
 	
@@ -416,7 +416,7 @@ public class GameUtil
 	{
 		MultiplayerUtil multiplayerUtil = MultiplayerUtil.GetInstance();
 		Player me = multiplayerUtil.me;
-		multiplayerUtil.RecordMyResult(PrefsUtil.GetBool(PrefName.HasPausedRecently, false) ? (System.Action)me.OMAddLossCount : me.OMAddDrawCount);
+		multiplayerUtil.RecordMyResult(PrefsUtil.GetBool(PrefName.HasPausedRecently, false) ? me.OMAddLossCount : me.OMAddDrawCount);
 		OMUpdatePlayedTimes();
 		multiplayerUtil.isOnlineMultiplayer = false;
 		NotifyCleanGame();
